@@ -54,6 +54,9 @@ public class DHStorekit : MonoBehaviour {
 	private int ga_amount=0;
 	public GameObject ItemsAnchorPoint;
 
+	public void pre_load_store(int tipo){
+		pre_load_store(tipo, null);
+	}
 	public void pre_load_store(int tipo,GameObject obj){
 		Adunion4Unity.Instance.HiddenVideoIcon ();
 		DeadHunter.is_ui_window_opened = true;

@@ -229,7 +229,7 @@ public class NewsLoader : MonoBehaviour {
 			}
 			if (n["imgurl"] != string.Empty) {
 				Texture2D tex = new Texture2D(1, 1, TextureFormat.RGB24, false);
-				tex.LoadImage(File.ReadAllBytes(n["imgurl"]));
+				tex.LoadImage(File.ReadAllBytes(string.Format("{0}/news/imgs/{1}/{2}", buildStoragePath(), langToCode(), n["imgurl"].Value)));
 				newsBlock.Img = tex;
 			} else {
 				Texture2D img = Resources.Load<Texture2D>("news/imgs/not-available.png");

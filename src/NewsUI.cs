@@ -153,6 +153,7 @@ public class NewsUI : MonoBehaviour {
 	#region News flip functions
 	public void NavigateToNews()
 	{
+		if(News_OnClick != null) News_OnClick(panels[currentNewsIdx]);
 	}
 
 	public void MoveNext () {

@@ -39,7 +39,7 @@ public class OffersManager : MonoBehaviour {
     public static void cancelLastOffer()
     {
         Debug.Log("cancelada la oferta:" + offerToShow);
-        PlayerPrefs.SetInt("offer" + offerToShow, 1);
+        PlayerPrefs.SetInt("offer" + GetOfferToShow().ID, 1);
         IOffer offer = GetOfferToShow();
         offer.OfferDone = true;
         offerToShow = -1;

@@ -1,7 +1,6 @@
 using System;
 
 using UnityEngine;
-using AssetBundles;
 
 public class PROMOPACK_counterdown : MonoBehaviour {
 	

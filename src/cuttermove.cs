@@ -11,7 +11,7 @@ public class cuttermove : MonoBehaviour {
 		// speed.
 		Vector3 tgtpos=transform.position - transform.forward*3;
 		iTween.MoveTo(cutter.gameObject,iTween.Hash("position", tgtpos,"time", 0.25f,"delay",tiempodelay, "easetype", "linear"));
-		Invoke("oculta",2);
+		Invoke("avanza",2);
 	}
 	void avanza(){
 		cutter.gameObject.SetActive(false);

@@ -1,6 +1,4 @@
-using JsonFx.Json;
 using UnityEngine;
-using P31RestKit;
 using System;
 
 /// <summary>

@@ -1,11 +1,8 @@
 using UnityEngine;
 
-using Facebook;
-using Facebook.MiniJSON;
 
 
 
-using P31RestKit;
 
 
 

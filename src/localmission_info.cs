@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using P31RestKit;
 
 /// <summary>
 /// A row in the local mission list showing description, region, enemy icons, lock state and tag.

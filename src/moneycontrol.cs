@@ -29,6 +29,10 @@ public class moneycontrol : MonoBehaviour
 		money_text.text = actual_coins+"";		
 		money_text.Commit ();
 	}
+	public void sumacoins(int counter)
+	{
+		sumacoins(counter, true);
+	}
 	public void sumacoins(int counter,bool guardar)
 	{
 		Debug.Log ("+++ moneyControl.SumCoins");

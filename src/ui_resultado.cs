@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using com.sponsorpay.publisher;
 using System.Collections.Generic;
 
 public class ui_resultado : MonoBehaviour {

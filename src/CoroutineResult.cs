@@ -1,0 +1,5 @@
+public enum CoroutineResult
+{
+	SUCCESS,
+	FAILURE
+}

@@ -1,0 +1,4 @@
+// pre_load_store categories named by the callers
+public enum DHProductName {
+	removeads = 4
+}

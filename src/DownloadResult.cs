@@ -1,0 +1,5 @@
+public enum DownloadResult
+{
+	Success,
+	Failure
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Popup bookkeeping of the main menu (see PopUpType).
+/// </summary>
+public class PopUpManager
+{
+}
