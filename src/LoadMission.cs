@@ -41,9 +41,8 @@ public class LoadMission {
 		TextAsset txt = Resources.Load(lista == string.Empty ? "missions" : lista) as TextAsset;
 		string[] lineas = txt.text.Split('\n');
 		string[][] filas = new string[lineas.Length][];
-		for(int i = 0; i < lineas.Length; i++){
-			filas[i] = lineas[i].Trim().StartsWith("#") ? new string[0] : lineas[i].Trim().Split(';');
-		}
+		for(int i = 0; i < lineas.Length; i++)
+			filas[i] = lineas[i].StartsWith("#") ? new string[0] : lineas[i].Trim().Split(';');
 		return filas;
 	}
 
@@ -80,11 +79,9 @@ public class LoadMission {
 	/// Region 1 and every region up to the last map unblocked are saved as unlocked.
 	/// </summary>
 	public static void check_available_regions(){
-		int last_map = SaveLoadData.loadInt("last_map_unblocked", 1);
-		for(int i = 1; i <= DeadHunter.numero_regiones; i++){
-			if(i <= last_map && SaveLoadData.loadInt("region_unlocked_" + i, 0) != 1)
-				SaveLoadData.saveInt("region_unlocked_" + i, 1, false);
-		}
+		int last_map = Mathf.Min(SaveLoadData.loadInt("last_map_unblocked", 1), DeadHunter.numero_regiones);
+		for(int i = 1; i <= last_map; i++)
+			SaveLoadData.saveInt("region_unlocked_" + i, 1, false);
 	}
 
 	public static void load_regions_names(){

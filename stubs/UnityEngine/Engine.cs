@@ -36,6 +36,7 @@ namespace UnityEngine
 
 		public static void Reset(string dataDir)
 		{
+			ResetScripts();
 			foreach (GameObject g in objects.ToArray()) Kill(g);
 			objects.Clear(); invokes.Clear(); routines.Clear(); destroys.Clear(); keys.Clear(); nextKeys.Clear();
 			pendingLevel = null; pendingLoad = null; QuitRequested = false;
@@ -47,6 +48,44 @@ namespace UnityEngine
 			Directory.CreateDirectory(dataDir);
 			Application.persistentDataPath = Path.GetFullPath(dataDir);
 			PlayerPrefs.Load();
+		}
+
+		// A fresh start of the app: the static state of the scripts and plug-ins goes back to what it was at the first start.
+		static Dictionary<FieldInfo, object> initial;
+		static void ResetScripts()
+		{
+			if (initial != null)
+			{
+				foreach (var kv in initial)
+					if (!kv.Key.IsInitOnly) kv.Key.SetValue(null, Copy(kv.Value));
+					else if (kv.Key.GetValue(null) is IList l) { l.Clear(); foreach (object o in (IList)kv.Value) l.Add(o); }
+					else if (kv.Key.GetValue(null) is IDictionary d) { d.Clear(); foreach (DictionaryEntry e in (IDictionary)kv.Value) d.Add(e.Key, e.Value); }
+				return;
+			}
+			initial = new Dictionary<FieldInfo, object>();
+			foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				string n = a.GetName().Name;
+				if (n != "Assembly-CSharp" && n != "Plugins") continue;
+				foreach (Type t in a.GetTypes())
+				{
+					if (t.ContainsGenericParameters) continue;
+					System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					{
+						if (f.IsLiteral) continue;
+						object v = f.GetValue(null);
+						if (!f.IsInitOnly || (v is IList l && !l.IsFixedSize) || v is IDictionary) initial[f] = Copy(v);
+					}
+				}
+			}
+		}
+
+		static object Copy(object v)
+		{
+			if (v is Array a) return a.Clone();
+			if (v is IList || v is IDictionary) return Activator.CreateInstance(v.GetType(), v);
+			return v;
 		}
 
 		public static T Find<T>() where T : Component { return (T)FindAll(typeof(T)).FirstOrDefault(); }
