@@ -125,8 +125,6 @@ public class NewsUI : MonoBehaviour {
 
 		if(loader)
 		{
-			loadNews();
-
 			// Without a scroll area the panels' parent is moved instead, and panel 0's starting
 			// position becomes the spot every selected panel is brought to.
 			if(scrollArea) {
@@ -137,6 +135,7 @@ public class NewsUI : MonoBehaviour {
 				contentInitialPos = contentTransform.position;
 				currentPanelPos = panels[0].transform.position;
 			}
+			loadNews();
 			selectCurrent();
 		}
 		else

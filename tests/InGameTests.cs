@@ -370,7 +370,6 @@ public class InGameTests
 		}
 		Engine.FillCount = 6;
 		ZombieCamPath path = Make<ZombieCamPath>("ZombieCamPath");
-		path.cameranimator.bezier = path.camerapath;
 		Engine.Run(1f);
 		Assert.Equal(3, path.camerapath.controlPoints.Count);
 		Assert.Equal(new Vector3(85, 6, 0), path.camerapath.controlPoints[2].transform.position);

@@ -38,10 +38,8 @@ public class MenuTests
 		SaveLoadData.saveInt("last_map_unblocked", 1); SaveLoadData.saveInt("last_type_mission_unblocked", 1);
 		SaveLoadData.saveInt("last_mission_number_unblocked", 2); SaveLoadData.saveInt("last_diary_day_unblocked_1", 5);
 		DeadHunter.PUSH_active = true; DeadHunter.PUSH_GIFT = "1000coins";
-		Engine.ThrowErrors = false;
 		GameObject menu = Engine.Build("MenuControl");
 		Engine.Run(1f);
-		Assert.All(Engine.Log.Where(l => l.StartsWith("[error]")), l => Assert.Contains("in moneycontrol.Start", l));
 		Assert.Equal("Main Screen", DeadHunter.ultima_pantalla_visitada);
 		Assert.NotNull(Engine.Find<welcomegift>());
 		Assert.Null(Engine.Find<dailyreward>());

@@ -32,14 +32,10 @@ public class ShopTests
 	static string T(string key) { return LoadLanguage.gettext(key); }
 	static T Make<T>(string spec) where T : Component { return Engine.Build(spec).GetComponent<T>(); }
 
-	// the menu's blank money counter has no text mesh of its own: its Start fails, as in MenuTests
 	static MenuControl Menu()
 	{
-		Engine.ThrowErrors = false;
 		MenuControl m = Make<MenuControl>("MenuControl");
 		Engine.Run(1f);
-		Assert.All(Engine.Log.Where(l => l.StartsWith("[error]")), l => Assert.Contains("in moneycontrol.Start", l));
-		Engine.ThrowErrors = true;
 		return m;
 	}
 

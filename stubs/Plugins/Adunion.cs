@@ -25,11 +25,8 @@ public class Adunion4Unity
 	public void ShowVideoIconStore_GoldMenu() { Debug.Log("[Adunion] video icon store gold menu"); }
 	public void ShowVideoIconWeaponShopNUpgrade() { Debug.Log("[Adunion] video icon weapon shop and upgrade"); }
 
-	public void ExitGame()
-	{
-		Debug.Log("[Adunion] exit game");
-		Application.Quit();
-	}
+	// On a device the ad layer shows its exit ad; the quit itself is left to the game's own alert.
+	public void ExitGame() { Debug.Log("[Adunion] exit ad"); }
 }
 
 public class AdVedioCallBack

@@ -15,15 +15,14 @@ namespace UnityEngine
 		public static int FillCount = 10;
 		const int FillDepth = 3;
 
-		// "a+b,c" (objects separated by ',', components by '+') or the name of a prefab view; returns the first object.
+		// "a+b,c" (objects separated by ',', components by '+'), where an object may be a prefab view by name; returns the first object.
 		public static GameObject Build(string spec)
 		{
-			string view = Path.Combine(Resources.RootPath, "Prefabs", spec + ".prefab");
-			if (File.Exists(view)) return BuildView(File.ReadAllText(view), spec, false);
 			GameObject first = null;
 			foreach (string obj in spec.Split(','))
 			{
-				GameObject g = BuildView(obj.Trim(), obj.Split('+')[0].Trim(), false);
+				string view = Path.Combine(Resources.RootPath, "Prefabs", obj.Trim() + ".prefab");
+				GameObject g = File.Exists(view) ? BuildView(File.ReadAllText(view), obj.Trim(), false) : BuildView(obj.Trim(), obj.Split('+')[0].Trim(), false);
 				if (first == null) first = g;
 			}
 			return first;
@@ -163,7 +162,9 @@ namespace UnityEngine
 				Type t = TypeByName(msg.Substring(0, dot));
 				if (t != null && !typeof(Component).IsAssignableFrom(t))
 				{
-					MethodInfo sm = t.GetMethod(msg.Substring(dot + 1), BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static);
+					string mn = msg.Substring(dot + 1);
+					MethodInfo sm = t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).Where(m => m.Name == mn && m.GetParameters().Length == (arg == null ? 0 : 1))
+						.OrderBy(m => arg != null && m.GetParameters()[0].ParameterType != typeof(string)).FirstOrDefault();
 					if (sm == null) Write("[host] no static method " + msg);
 					else sm.Invoke(null, sm.GetParameters().Length == 1 ? new[] { Convert(arg, sm.GetParameters()[0].ParameterType) } : null);
 					return;
