@@ -13,11 +13,6 @@ public class EditorTests
 		Engine.ThrowErrors = true;
 		Engine.FillCount = 10;
 		Engine.ServerRedirect = null;
-		Time.timeScale = 1f;
-		DeadHunter.is_ui_window_opened = false; DeadHunter.MODE_TEST_LOCALMISSION = false;
-		DeadHunter.downloadFromURL = false; DeadHunter.TestScene = string.Empty;
-		EtceteraAndroid.pendingAlert = null;
-		FBParameters.userId = string.Empty;
 		return dir;
 	}
 

@@ -9,11 +9,7 @@ public class InGameTests
 		Engine.Reset(TestData.NewDir());
 		Engine.ThrowErrors = true;
 		Engine.FillCount = 10;
-		DeadHunter.status_game = 1; DeadHunter.TimeScaleGame = 1; DeadHunter.is_ui_window_opened = false;
-		DeadHunter.MODE_TEST_LOCALMISSION = false; DeadHunter.MODE_LEVEL_TEST = false; DeadHunter.MODE_CUTSCENE = false;
-		DeadHunter.es_arma_cedida = false; DeadHunter.multiplier_coins = 1; DeadHunter.secretbox_dinero_conseguido = 0;
-		DeadHunter.music_volumen = 0.5f; DeadHunter.effects_volumen = 1; DeadHunter.iszoom = false;
-		DeadHunter.money_for_each_extra = 10; DeadHunter.money_for_headshot = 25; DeadHunter.counter_show_offer_powerups = 0;
+		DeadHunter.status_game = 1; // a game in progress
 		LoadMission.carga_mision("", 1, 1, 3);
 	}
 

@@ -13,12 +13,6 @@ public class MenuTests
 		Engine.ThrowErrors = true;
 		Engine.FillCount = 10;
 		Engine.ServerRedirect = null;
-		DeadHunter.is_ui_window_opened = false; DeadHunter.MODE_LEVEL_TEST = false; DeadHunter.multiplier_coins = 1;
-		DeadHunter.PUSH_active = false; DeadHunter.PUSH_GIFT = ""; DeadHunter.show_daily_reward = false;
-		DeadHunter.actualday = 0; DeadHunter.shop_show_id_weapon = 0; DeadHunter.ALLOW_M16GIFT = true;
-		DeadHunter.MODE_MULTIPLAYER = false; DeadHunter.MODE_BONUS = false; DeadHunter.heart_every_minutes = 10;
-		DeadHunter.show_note_unlocked = 0; LoadMission.scenename = "";
-		WeaponsManager.id_arma_selected = -1;
 		return dir;
 	}
 

@@ -18,8 +18,6 @@ public class ShopTests
 		Engine.ThrowErrors = true;
 		Engine.FillCount = 10;
 		Engine.ServerRedirect = null;
-		GoogleIAB.heldPurchases.Clear(); GoogleIAB.testSkuDetails.Clear();
-		DeadHunter.is_ui_window_opened = false; DeadHunter.multiplier_coins = 1;
 		EncryptedPlayerPrefs.SetInt("install_date", Now() - installedSecondsAgo);
 		WeaponsManager.Load_armas();
 		WeaponsManager.id_arma_selected = 0;
