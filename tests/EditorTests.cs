@@ -6,15 +6,6 @@ using Xunit;
 
 public class EditorTests
 {
-	static string Fresh()
-	{
-		string dir = TestData.NewDir();
-		Engine.Reset(dir);
-		Engine.ThrowErrors = true;
-		Engine.FillCount = 10;
-		Engine.ServerRedirect = null;
-		return dir;
-	}
 
 	static string Device { get { return SystemInfo.deviceUniqueIdentifier.Substring(0, 5); } }
 	static bool Shows(string text) { return Engine.ScreenTexts().Any(t => t.Value == text); }
@@ -42,7 +33,7 @@ public class EditorTests
 	[Fact]
 	public void Create_level_writes_the_local_file_and_the_list_shows_it()
 	{
-		string dir = Fresh();
+		string dir = TestData.Fresh();
 		ServerMapsRequest list = List();
 		GameObject go = Engine.Build("ui_create_level");
 		ui_create_level ui = go.GetComponent<ui_create_level>();
@@ -85,7 +76,7 @@ public class EditorTests
 	[Fact]
 	public void Local_level_file_is_read_back_as_mapainfo()
 	{
-		string dir = Fresh();
+		string dir = TestData.Fresh();
 		ServerMaps.create_empty_local_mision("007" + Device, Device, "Mine", 3, 150, 1);
 		ServerMaps.mapainfo m = ServerMaps.get_local_mission_info("007" + Device);
 		Assert.Equal("Mine", m.description);
@@ -118,7 +109,7 @@ public class EditorTests
 	[Fact]
 	public void List_shows_rows_and_selects_deletes_and_filters()
 	{
-		string dir = Fresh();
+		string dir = TestData.Fresh();
 		SaveMissions.copyResourcesToDocuments();
 		Put(dir, "001" + Device, Device, 1, 0, "");
 		Put(dir, "abcd", "zzzzz", 3, 1, "");
@@ -171,7 +162,7 @@ public class EditorTests
 	[Fact]
 	public void Share_uploads_a_tested_level_under_a_new_code()
 	{
-		string dir = Fresh();
+		string dir = TestData.Fresh();
 		string served = TestData.NewDir();
 		using var srv = new StubServer(served);
 		Engine.ServerRedirect = srv.BaseUrl;
@@ -201,7 +192,7 @@ public class EditorTests
 	[Fact]
 	public void Share_keeps_upload_off_untested_and_reports_a_down_server()
 	{
-		string dir = Fresh();
+		string dir = TestData.Fresh();
 		string down;
 		using (var srv = new StubServer(TestData.NewDir())) down = srv.BaseUrl;
 		Engine.ServerRedirect = down;
@@ -237,7 +228,7 @@ public class EditorTests
 	[Fact]
 	public void Download_fetches_the_level_spends_a_heart_and_plays_it()
 	{
-		string dir = Fresh();
+		string dir = TestData.Fresh();
 		string served = TestData.NewDir();
 		Directory.CreateDirectory(Path.Combine(served, "levels"));
 		File.WriteAllText(Path.Combine(served, "levels", "abcd.txt"), "name=Shared\ndevice=zzzzz\nmap=1\ndifficult=50\nhelicopter=0\nzombies=4\nsuperzombies=\n");
@@ -258,7 +249,7 @@ public class EditorTests
 	[Fact]
 	public void Download_refuses_unknown_outside_and_locked_codes_and_keeps_a_downloaded_one()
 	{
-		string dir = Fresh();
+		string dir = TestData.Fresh();
 		string served = TestData.NewDir();
 		Directory.CreateDirectory(Path.Combine(served, "levels"));
 		File.WriteAllText(Path.Combine(served, "levels", "x.txt"), "name=Outside\ndevice=zzzzz\nmap=1\nzombies=1\n");
@@ -269,17 +260,17 @@ public class EditorTests
 		GameObject go = Download("zzzz");
 		Assert.Equal(LoadLanguage.gettext("EL CODIGO NO EXISTE"), go.GetComponent<ui_download_level>().ui_downloading_text.text);
 
-		Fresh(); Engine.ServerRedirect = srv.BaseUrl;
+		TestData.Fresh(); Engine.ServerRedirect = srv.BaseUrl;
 		go = Download("../x");
 		Assert.Equal(LoadLanguage.gettext("EL CODIGO NO EXISTE"), go.GetComponent<ui_download_level>().ui_downloading_text.text);
 		Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "x.txt")));
 
-		dir = Fresh(); Engine.ServerRedirect = srv.BaseUrl;
+		dir = TestData.Fresh(); Engine.ServerRedirect = srv.BaseUrl;
 		go = Download("lock");
 		Assert.StartsWith(LoadLanguage.gettext("UNLOCK REGION") + " 3", go.GetComponent<ui_download_level>().ui_downloading_text.text);
 		Assert.Equal(3, EncryptedPlayerPrefs.GetInt("actual_hearts"));
 
-		dir = Fresh(); Engine.ServerRedirect = srv.BaseUrl;
+		dir = TestData.Fresh(); Engine.ServerRedirect = srv.BaseUrl;
 		Put(dir, "lock", "zzzzz", 1, 0, "");
 		Download("lock");
 		Assert.Equal("name=Level lock", File.ReadAllLines(Level(dir, "lock"))[0]);
@@ -289,7 +280,7 @@ public class EditorTests
 	[Fact]
 	public void Editor_tutorial_walks_its_steps_and_restores_the_spawns()
 	{
-		Fresh();
+		TestData.Fresh();
 		ModeEditorLocal ed = Engine.Build("ModeEditorLocal").GetComponent<ModeEditorLocal>();
 		foreach (int id in new[] { 106, 219, 26 })
 		{
@@ -340,7 +331,7 @@ public class EditorTests
 	[Fact]
 	public void Back_key_asks_to_exit_from_the_menu_and_goes_back_elsewhere()
 	{
-		Fresh();
+		TestData.Fresh();
 		BackKeyIn("main");
 		Engine.PressKey(KeyCode.Escape); Engine.Frame();
 		Engine.PressKey(KeyCode.Escape); Engine.Frame();
@@ -349,7 +340,7 @@ public class EditorTests
 		EtceteraAndroidManager.answerAlert(LoadLanguage.gettext("YES"));
 		Assert.True(Engine.QuitRequested);
 
-		Fresh();
+		TestData.Fresh();
 		BackKeyIn("ServerMaps");
 		List();
 		Engine.Frame();
@@ -360,7 +351,7 @@ public class EditorTests
 	[Fact]
 	public void Back_key_closes_the_open_window_instead_of_going_back()
 	{
-		Fresh();
+		TestData.Fresh();
 		BackKeyIn("missions");
 		Engine.Build("MissionControl");
 		Engine.Build("ui_box_aceptarmision");
@@ -373,14 +364,14 @@ public class EditorTests
 		Engine.Step("key:Escape", null);
 		Assert.Equal("main", Application.loadedLevelName);
 
-		Fresh();
+		TestData.Fresh();
 		BackKeyIn("ServerMaps");
 		List();
 		DeadHunter.is_ui_window_opened = true;
 		Engine.Step("key:Escape", null);
 		Assert.Equal("ServerMaps", Application.loadedLevelName);
 
-		Fresh();
+		TestData.Fresh();
 		BackKeyIn("room2");
 		Engine.Build("boxhelp_ui");
 		Engine.Build("DHFacebookInGame");
@@ -396,7 +387,7 @@ public class EditorTests
 	[Fact]
 	public void Ads_count_interstitial_chances_and_pay_a_watched_video()
 	{
-		Fresh();
+		TestData.Fresh();
 		admobScript ad = Engine.Build("admobScript").GetComponent<admobScript>();
 		ad.interstitial_every = 2;
 		ad.AddInterstitialCounter();
@@ -417,7 +408,7 @@ public class EditorTests
 	[Fact]
 	public void Facebook_panel_picks_its_view_and_offers_login_again()
 	{
-		Fresh();
+		TestData.Fresh();
 		Application.internetReachability = NetworkReachability.NotReachable;
 		Engine.Build("DHFacebook");
 		FBPanelUI panel = Engine.Build("FBPanelUI").GetComponent<FBPanelUI>();
@@ -425,7 +416,7 @@ public class EditorTests
 		Assert.True(panel.fb_login.NotConnectedUI.activeSelf && !panel.fb_login.FirstLoginUI.activeSelf);
 		Assert.False(panel.fb_reward.activeSelf || panel.fb_invite.activeSelf);
 
-		Fresh();
+		TestData.Fresh();
 		DHFacebook fb = Engine.Build("DHFacebook").GetComponent<DHFacebook>();
 		panel = Engine.Build("FBPanelUI").GetComponent<FBPanelUI>();
 		bool? enabled = null;
@@ -443,7 +434,7 @@ public class EditorTests
 	[Fact]
 	public void Facebook_player_row_marks_you_and_toggles_selection()
 	{
-		Fresh();
+		TestData.Fresh();
 		FBParameters.userId = "42";
 		fb_player_info row = Engine.Build("fb_player_info").GetComponent<fb_player_info>();
 		DHFacebook fb = Engine.Build("DHFacebook").GetComponent<DHFacebook>();

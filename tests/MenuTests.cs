@@ -6,15 +6,6 @@ using Xunit;
 
 public class MenuTests
 {
-	static string Fresh()
-	{
-		string dir = TestData.NewDir();
-		Engine.Reset(dir);
-		Engine.ThrowErrors = true;
-		Engine.FillCount = 10;
-		Engine.ServerRedirect = null;
-		return dir;
-	}
 
 	static int Now() { return ConvertTime.convert_seconds(DateTime.Now); }
 	static bool Shows(string text) { return Engine.ScreenTexts().Any(t => t.Value == text); }
@@ -25,7 +16,7 @@ public class MenuTests
 	[Fact]
 	public void Menu_start_opens_its_popups_and_buttons_load_their_levels()
 	{
-		Fresh();
+		TestData.Fresh();
 		PlayerPrefs.SetInt("gifm16", 1);
 		PlayerPrefs.SetInt("nRev", 1);
 		EncryptedPlayerPrefs.SetInt("install_date", Now() - 3 * 86400);
@@ -64,7 +55,7 @@ public class MenuTests
 	[Fact]
 	public void Day_advance_opens_the_daily_reward_once_a_day()
 	{
-		Fresh();
+		TestData.Fresh();
 		EncryptedPlayerPrefs.SetInt("install_date", Now() - 86400);
 		SaveLoadData.saveInt("lastday_reward", 0);
 		new Rewards().DoDailyRewardLogic(false);
@@ -86,7 +77,7 @@ public class MenuTests
 	[Fact]
 	public void Money_and_gold_counters_count_up_and_down_and_save()
 	{
-		Fresh();
+		TestData.Fresh();
 		SaveLoadData.saveInt("money", 100); SaveLoadData.saveInt("gold", 7);
 		GameObject money = Engine.Build("moneycontrol+tk2dTextMesh");
 		goldcontrol gold = Make<goldcontrol>("goldcontrol+tk2dTextMesh");
@@ -108,7 +99,7 @@ public class MenuTests
 	[Fact]
 	public void Daily_reward_shows_four_days_and_pays_today()
 	{
-		Fresh();
+		TestData.Fresh();
 		DeadHunter.actualday = 5;
 		GameObject daily = Engine.Build("ui_dailyreward");
 		Engine.Build("ui_consumibles+tk2dTextMesh");
@@ -130,7 +121,7 @@ public class MenuTests
 		string[] keys = { null, "money", "gold", "spankys", "bullets_hollow", "radarcells", "dogs_received" };
 		for (int day = 0; day < DeadHunter.daily_reward_type.Length; day++)
 		{
-			Fresh();
+			TestData.Fresh();
 			DeadHunter.actualday = day;
 			GameObject daily = Engine.Build("dailyreward,moneycontrol+tk2dTextMesh,goldcontrol+tk2dTextMesh");
 			ui_consumibles counter = Make<ui_consumibles>("ui_consumibles+tk2dTextMesh");
@@ -147,7 +138,7 @@ public class MenuTests
 	[Fact]
 	public void Consecutive_days_title_the_streak_and_mark_days()
 	{
-		Fresh();
+		TestData.Fresh();
 		DeadHunter.dayslogged = 3;
 		GameObject days = Engine.Build("ui_daily_generator");
 		Engine.Run(0.1f);
@@ -167,7 +158,7 @@ public class MenuTests
 	[Fact]
 	public void Push_gift_pays_coins_on_close_and_is_consumed()
 	{
-		Fresh();
+		TestData.Fresh();
 		DeadHunter.PUSH_active = true; DeadHunter.PUSH_GIFT = "1000coins";
 		Rewards rewards = new Rewards();
 		rewards.DoAppoxeeRewardLogic();
@@ -185,7 +176,7 @@ public class MenuTests
 	{
 		foreach (var kind in new[] { Tuple.Create("2000coins", "money", 2000), Tuple.Create("5000coins", "money", 5000), Tuple.Create("10gold", "gold", 10) })
 		{
-			Fresh();
+			TestData.Fresh();
 			DeadHunter.PUSH_GIFT = kind.Item1;
 			GameObject ui = Engine.Build("AppoxeeRewardUI,moneycontrol+tk2dTextMesh,goldcontrol+tk2dTextMesh");
 			Engine.Run(0.1f);
@@ -193,7 +184,7 @@ public class MenuTests
 			Assert.Equal(kind.Item3, SaveLoadData.loadInt(kind.Item2));
 		}
 
-		Fresh();
+		TestData.Fresh();
 		DeadHunter.PUSH_GIFT = "doublecoins";
 		AppoxeeRewardUI gift = Make<AppoxeeRewardUI>("ui_appoxeereward");
 		Engine.Run(1.1f);
@@ -204,7 +195,7 @@ public class MenuTests
 		new Rewards().DoAppoxeeRewardLogic();
 		Assert.Equal(1, DeadHunter.multiplier_coins);
 
-		Fresh();
+		TestData.Fresh();
 		DeadHunter.PUSH_GIFT = "m16free";
 		GameObject m16 = Engine.Build("ui_appoxeereward");
 		Engine.Run(0.1f);
@@ -214,7 +205,7 @@ public class MenuTests
 		Assert.Equal("tienda", Application.loadedLevelName);
 		Assert.Equal(2, DeadHunter.shop_show_id_weapon);
 
-		Fresh();
+		TestData.Fresh();
 		SaveLoadData.saveInt("id_arma_primaria", 3); SaveLoadData.saveInt("status_weapon_24_power", 1);
 		DeadHunter.PUSH_GIFT = "firestorm10min";
 		GameObject fire = Engine.Build("ui_appoxeereward");
@@ -236,7 +227,7 @@ public class MenuTests
 	[Fact]
 	public void Welcome_gift_newsletter_and_notes()
 	{
-		string dir = Fresh();
+		string dir = TestData.Fresh();
 		PlayerPrefs.SetInt("gifm16", 1);
 		Gifts gifts = new Gifts();
 		gifts.UnlockM16WelcomeGift();
@@ -276,7 +267,7 @@ public class MenuTests
 	[Fact]
 	public void Timed_events_show_their_button_and_start_their_mode()
 	{
-		Fresh();
+		TestData.Fresh();
 		LoadMission.last_map_played = 1; LoadMission.last_type_mission_played = 1; LoadMission.last_number_mission_played = 5;
 		PlayerPrefs.SetInt("eventoBeZombie", 1);
 		PlayerPrefs.SetInt("lasteventoBeZombie", Now() - 100);
@@ -311,7 +302,7 @@ public class MenuTests
 	[Fact]
 	public void Energy_retry_spends_a_heart_or_opens_the_energy_panel()
 	{
-		Fresh();
+		TestData.Fresh();
 		EncryptedPlayerPrefs.SetInt("actual_hearts", 1);
 		DeadHunter.counter_show_offer_powerups = 0;
 		ui_resultado res = Make<ui_resultado>("ui_resultado");
@@ -333,7 +324,7 @@ public class MenuTests
 	[Fact]
 	public void Hearts_refill_one_every_period_up_to_the_maximum()
 	{
-		Fresh();
+		TestData.Fresh();
 		EncryptedPlayerPrefs.SetInt("actual_hearts", 5);
 		SaveLoadData.saveInt("last_heart_time", Now() - 25 * 60);
 		HeartsControl hearts = Make<HeartsControl>("HeartsControl");
@@ -364,7 +355,7 @@ public class MenuTests
 	[Fact]
 	public void News_carousel_shows_the_news_and_moves_every_3_seconds()
 	{
-		Fresh();
+		TestData.Fresh();
 		NewsUI ui = Carousel();
 		Engine.Run(0.1f);
 		Assert.True(Shows("WELCOME, HUNTER") && Shows("GOLD FOR YOU") && Shows("EXTREME MODE"));
@@ -388,7 +379,7 @@ public class MenuTests
 	[Fact]
 	public void News_tap_pays_prizes_once_and_gold_later()
 	{
-		Fresh();
+		TestData.Fresh();
 		SaveLoadData.saveInt("spankys", 2);
 		Engine.Build("goldcontrol+tk2dTextMesh");
 		NewsUI ui = Carousel();
@@ -410,7 +401,7 @@ public class MenuTests
 	[Fact]
 	public void News_gold_prize_survives_a_scene_reload()
 	{
-		Fresh();
+		TestData.Fresh();
 		NewsUI ui = Carousel();
 		Engine.Run(0.1f);
 		ui.NavigateToNews();
@@ -426,7 +417,7 @@ public class MenuTests
 	[Fact]
 	public void Claimed_one_time_news_hide_from_the_next_session()
 	{
-		Fresh();
+		TestData.Fresh();
 		PlayerPrefs.SetInt("sesiones", 4);
 		NewsUI ui = Carousel();
 		Engine.Run(0.1f);
@@ -474,7 +465,7 @@ public class MenuTests
 	[Fact]
 	public void News_update_downloads_the_news_and_images()
 	{
-		string dir = Fresh();
+		string dir = TestData.Fresh();
 		using var srv = new StubServer(Path.Combine(dir, "srv"));
 		Engine.ServerRedirect = srv.BaseUrl;
 		NewsLoader loader = Update(dir, Downloaded);
@@ -490,14 +481,14 @@ public class MenuTests
 	[Fact]
 	public void News_update_refuses_outside_images_and_keeps_builtin_on_corrupt_json()
 	{
-		string dir = Fresh();
+		string dir = TestData.Fresh();
 		using var srv = new StubServer(Path.Combine(dir, "srv"));
 		Engine.ServerRedirect = srv.BaseUrl;
 		NewsLoader loader = Update(dir, Downloaded.Replace("\"name\":\"big.png\"", "\"name\":\"../../evil.png\""));
 		Assert.False(File.Exists(Path.Combine(dir, "news/evil.png")));
 		Assert.Contains("[NewsLoader] Invalid image name: ../../evil.png", Engine.Log);
 
-		dir = Fresh();
+		dir = TestData.Fresh();
 		using var srv2 = new StubServer(Path.Combine(dir, "srv"));
 		Engine.ServerRedirect = srv2.BaseUrl;
 		loader = Update(dir, "{\"newsblock\":[{\"id\":");
@@ -510,7 +501,7 @@ public class MenuTests
 	[Fact]
 	public void Social_panel_follows_the_facebook_panel()
 	{
-		Fresh();
+		TestData.Fresh();
 		GameObject panel = Engine.Build("SocialPanelUI");
 		Engine.Run(0.1f);
 		Engine.Step("FBPanelUI.FB_OnEnabled:false", panel);

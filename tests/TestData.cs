@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -10,6 +11,17 @@ static class TestData
 	{
 		string dir = Path.Combine(Path.GetTempPath(), "zh-tests", Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(dir);
+		return dir;
+	}
+
+	// A fresh start on an empty data folder, scripts' errors failing the test.
+	public static string Fresh()
+	{
+		string dir = NewDir();
+		Engine.Reset(dir);
+		Engine.ThrowErrors = true;
+		Engine.FillCount = 10;
+		Engine.ServerRedirect = null;
 		return dir;
 	}
 }
