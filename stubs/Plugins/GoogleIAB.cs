@@ -60,8 +60,8 @@ public class GoogleIAB
 			if (sku != null) consumeProduct(sku);
 	}
 
-	// For tests only: the store reports the product as paid.
-	public static void testRecordPurchase(string productId)
+	// For tests only (internal: no host step reaches it): the store reports the product as paid.
+	internal static void testRecordPurchase(string productId)
 	{
 		GooglePurchase p = new GooglePurchase { productId = productId, signature = "test", purchaseState = GooglePurchase.GooglePurchaseState.Purchased };
 		heldPurchases.Add(p);

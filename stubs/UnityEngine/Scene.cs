@@ -163,7 +163,7 @@ namespace UnityEngine
 				if (t != null && !typeof(Component).IsAssignableFrom(t))
 				{
 					string mn = msg.Substring(dot + 1);
-					MethodInfo sm = t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).Where(m => m.Name == mn && m.GetParameters().Length == (arg == null ? 0 : 1))
+					MethodInfo sm = t.GetMethods(BindingFlags.Public | BindingFlags.Static).Where(m => m.Name == mn && m.GetParameters().Length == (arg == null ? 0 : 1))
 						.OrderBy(m => arg != null && m.GetParameters()[0].ParameterType != typeof(string)).FirstOrDefault();
 					if (sm == null) Write("[host] no static method " + msg);
 					else sm.Invoke(null, sm.GetParameters().Length == 1 ? new[] { Convert(arg, sm.GetParameters()[0].ParameterType) } : null);
