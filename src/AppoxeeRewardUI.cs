@@ -163,7 +163,7 @@ public class AppoxeeRewardUI : MonoBehaviour {
 			
 			
 			SaveLoadData.saveInt("id_arma_selected", 24, false);
-			
+			WeaponsManager.id_arma_selected = -1;
 			
 			// MEJORAS ARMA FIRESTORM:
 			

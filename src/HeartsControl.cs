@@ -31,6 +31,7 @@ public class HeartsControl : MonoBehaviour {
 		string left = string.Empty;
 
 		if (actual_hearts < maxHearts) {
+			if (!SaveLoadData.exist("last_heart_time")) SaveLoadData.saveInt("last_heart_time", now, false);
 			int earned = (now - last) / every;
 			if (earned > 0) {
 				last += earned * every;

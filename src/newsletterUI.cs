@@ -42,6 +42,7 @@ public class newsletterUI : MonoBehaviour {
 	}
 	private void update_levelname()
 	{
+		emailtext = textinput.Text;
 		Debug.Log ("textinput:"+textinput.inputLabel.text+" is valid?"+IsEmail(emailtext));
 	}
 	

@@ -208,6 +208,7 @@ public class MenuTests
 		TestData.Fresh();
 		SaveLoadData.saveInt("id_arma_primaria", 3); SaveLoadData.saveInt("status_weapon_24_power", 1);
 		DeadHunter.PUSH_GIFT = "firestorm10min";
+		Engine.Build("MenuControl"); Engine.Run(0.1f);
 		GameObject fire = Engine.Build("ui_appoxeereward");
 		Engine.Run(0.1f);
 		Assert.Equal(24, SaveLoadData.loadInt("id_arma_primaria"));
@@ -215,6 +216,8 @@ public class MenuTests
 		Assert.Equal(4, SaveLoadData.loadInt("status_weapon_24_zoom"));
 		Engine.Step("close", fire);
 		Assert.Equal("main", Application.loadedLevelName);
+		Engine.Build("MenuControl"); Engine.Run(0.1f);
+		Assert.Equal(24, WeaponsManager.id_arma_primaria);
 		new Gifts().UnlockFireStorm();
 		Assert.Equal(24, SaveLoadData.loadInt("id_arma_primaria"));
 		PlayerPrefs.SetInt("appoxeefirestorm_datefin", Now() - 1);
@@ -243,11 +246,13 @@ public class MenuTests
 		Engine.ServerRedirect = srv.BaseUrl;
 		GameObject news = Engine.Build("newsletterUI");
 		Engine.Step("textinput.Text=hunter@mail.test", news);
+		Engine.Step("update_levelname", news);
 		Engine.Step("aceptar", news);
 		Engine.Run(2f);
 		Assert.Contains(Engine.Log, l => l.Contains("saveEmail.php?e=hunter%40mail.test"));
 		Assert.Contains("Hay respuesta! email server txt: saved", Engine.Log);
 		Assert.Equal(1, SaveLoadData.loadInt("weapon_2_unlocked"));
+		Assert.Equal("hunter@mail.test", PlayerPrefs.GetString("emailnews"));
 		Assert.Equal("tienda", Application.loadedLevelName);
 		news = Engine.Build("newsletterUI");
 		Engine.Step("rechazar", news);
@@ -338,6 +343,11 @@ public class MenuTests
 		SaveLoadData.saveInt("last_heart_time", Now() - 9 * 60);
 		hearts.ForceRefreshHearts();
 		Assert.Equal(hearts.maxHearts - 1, hearts.actual_hearts);
+
+		// Below the maximum with no refill start saved: the first refresh saves it.
+		SaveLoadData.deleteKey("last_heart_time");
+		hearts.ForceRefreshHearts();
+		Assert.True(SaveLoadData.exist("last_heart_time"));
 	}
 
 	// ---- issue 8 ----
