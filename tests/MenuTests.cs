@@ -507,4 +507,38 @@ public class MenuTests
 		Engine.Step("FBPanelUI.FB_OnEnabled:false", panel);
 		Assert.False(panel.activeSelf);
 	}
+
+	// ---- issue 17 ----
+
+	static int OptionsShowing(string state) { return Engine.ScreenTexts().Count(t => t.Key.StartsWith("MenuControl/ui_options/") && t.Value == state); }
+
+	[Fact]
+	public void Options_turn_music_sounds_and_notifications_off_and_on_for_the_next_start()
+	{
+		string dir = TestData.Fresh();
+		MenuControl menu = Make<MenuControl>("MenuControl");
+		AudioSource music = Make<AudioSource>("MusicVolume+AudioSource");
+		Engine.Run(1f);
+		menu.ui_options.SetActive(false);
+		Engine.Step("open_options", menu.gameObject);
+		Assert.Equal(3, OptionsShowing("ON"));
+		Engine.Step("toggle_music", menu.ui_options);
+		Engine.Step("toggle_soundfx", menu.ui_options);
+		Engine.Step("toggle_notifications", menu.ui_options);
+		Assert.Equal(3, OptionsShowing("OFF"));
+		Assert.True(music.mute);
+		Assert.True(PlayerPrefs.GetFloat("music", -1f) == 0f && PlayerPrefs.GetFloat("soundfx", -1f) == 0f && PlayerPrefs.GetInt("allow_notifications", -1) == 0);
+
+		Engine.Reset(dir);
+		menu = Make<MenuControl>("MenuControl,AppExit");
+		music = Make<AudioSource>("MusicVolume+AudioSource");
+		Engine.Run(1f);
+		Assert.True(DeadHunter.music_volumen == 0f && DeadHunter.effects_volumen == 0f && !DeadHunter.ALLOW_NOTIFICATIONS && music.mute);
+		DeadHunter.allow_temp_notifications = true;
+		Engine.Step("*OnApplicationPause:true", menu.gameObject);
+		Assert.DoesNotContain(Engine.Log, l => l.StartsWith("NOTIFICATION DAILY"));
+		Engine.Step("toggle_music", menu.ui_options);
+		Assert.Equal(0.15f, PlayerPrefs.GetFloat("music"));
+		Assert.False(music.mute);
+	}
 }
