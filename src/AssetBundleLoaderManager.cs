@@ -41,7 +41,9 @@ public class AssetBundleLoaderManager {
 			File.WriteAllBytes(path, www.bytes);
 			www.Dispose();
 		}
-		yield return getAssetBundle(url) != null ? DownloadResult.Success : DownloadResult.Failure;
+		AssetBundle bundle = getAssetBundle(url);
+		if(bundle == null) Unload(url, false);
+		yield return bundle != null ? DownloadResult.Success : DownloadResult.Failure;
 	}
 
 	public static AssetBundle getAssetBundle(string url)

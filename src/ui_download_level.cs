@@ -143,7 +143,7 @@ public class ui_download_level : MonoBehaviour
 						int posZ = ServerMaps.list_zombies_id.IndexOf(zID);
 						// Index 0 is skipped as well as a missing id, since IndexOf returns -1
 						// when absent.
-						if(posZ != 0)
+						if(posZ > 0)
 						{
 							string zname = ServerMaps.list_zombies_names[posZ];
 							zombieslocked += zname + " ";

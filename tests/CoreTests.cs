@@ -111,17 +111,23 @@ public class CoreTests
 		Assert.Contains("NO LOAD ASSET BUNDLE", Engine.Log);
 
 		string root = TestData.NewDir();
-		using (ZipArchive zip = ZipFile.Open(Path.Combine(root, "ZHunterAssets.unity3d"), ZipArchiveMode.Create))
-		using (StreamWriter w = new StreamWriter(zip.CreateEntry("info.txt").Open())) w.Write("bundle v3");
+		File.WriteAllText(Path.Combine(root, "ZHunterAssets.unity3d"), "not a bundle");
 		using var srv = new StubServer(root);
 		Engine.ServerRedirect = srv.BaseUrl;
 		try
 		{
-			Engine.Reset(dir);
-			PlayerPrefs.SetInt("loadAssetBundle", 1);
-			PlayerPrefs.SetInt("AssetBundleVersion", 3);
-			Engine.Build("AssetBundleLoader");
-			Engine.Run(0.5f);
+			foreach (string expected in new[] { "Failure", "Success" })
+			{
+				Engine.Reset(dir);
+				PlayerPrefs.SetInt("loadAssetBundle", 1);
+				PlayerPrefs.SetInt("AssetBundleVersion", 3);
+				Engine.Build("AssetBundleLoader");
+				Engine.Run(0.5f);
+				Assert.Contains("ASSET BUNDLE 3: " + expected, Engine.Log);
+				File.Delete(Path.Combine(root, "ZHunterAssets.unity3d"));
+				using (ZipArchive zip = ZipFile.Open(Path.Combine(root, "ZHunterAssets.unity3d"), ZipArchiveMode.Create))
+				using (StreamWriter w = new StreamWriter(zip.CreateEntry("info.txt").Open())) w.Write("bundle v3");
+			}
 		}
 		finally { Engine.ServerRedirect = null; }
 		Assert.Equal(3, DeadHunter.ZHunterAssetBundleVersion);

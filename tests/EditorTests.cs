@@ -254,6 +254,7 @@ public class EditorTests
 		Directory.CreateDirectory(Path.Combine(served, "levels"));
 		File.WriteAllText(Path.Combine(served, "levels", "x.txt"), "name=Outside\ndevice=zzzzz\nmap=1\nzombies=1\n");
 		File.WriteAllText(Path.Combine(served, "levels", "lock.txt"), "name=Locked\ndevice=zzzzz\nmap=3\nzombies=1\nsuperzombies=\n");
+		File.WriteAllText(Path.Combine(served, "levels", "super.txt"), "name=Super\ndevice=zzzzz\nmap=1\nzombies=1\nsuperzombies=9\n");
 		using var srv = new StubServer(served);
 		Engine.ServerRedirect = srv.BaseUrl;
 
@@ -268,6 +269,11 @@ public class EditorTests
 		dir = TestData.Fresh(); Engine.ServerRedirect = srv.BaseUrl;
 		go = Download("lock");
 		Assert.StartsWith(LoadLanguage.gettext("UNLOCK REGION") + " 3", go.GetComponent<ui_download_level>().ui_downloading_text.text);
+		Assert.Equal(3, EncryptedPlayerPrefs.GetInt("actual_hearts"));
+
+		TestData.Fresh(); Engine.ServerRedirect = srv.BaseUrl;
+		go = Download("super");
+		Assert.StartsWith(LoadLanguage.gettext("CONTAINS A SUPERZOMBIE LOCKED"), go.GetComponent<ui_download_level>().ui_downloading_text.text);
 		Assert.Equal(3, EncryptedPlayerPrefs.GetInt("actual_hearts"));
 
 		dir = TestData.Fresh(); Engine.ServerRedirect = srv.BaseUrl;

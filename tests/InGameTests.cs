@@ -86,12 +86,15 @@ public class InGameTests
 	public void Result_of_a_completed_mission_pays_ranks_and_offers_the_video()
 	{
 		Fresh();
+		SaveLoadData.saveFloat("rank", 2.5f);
 		ui_resultado ui = Result(true, 3);
 		// (140 reward + 3 x 10 + 2 x 25) x 2, perfect: 20 % more
 		Assert.Equal(528, SaveLoadData.loadInt("money", 0));
 		Assert.Equal("528", ui.total_text.text);
 		Assert.True(ui.ui_resultado_perfect.activeSelf);
-		Assert.Equal(0.5f, SaveLoadData.loadFloat("rank", 0));
+		Assert.Contains(Engine.Log, l => l.StartsWith("FLURRY Mission R1_T1_M3 result:1 time:"));
+		Assert.Equal(3f, SaveLoadData.loadFloat("rank", 0));
+		Assert.Equal("3", Assert.Single(Object.FindObjectsOfType<rankcontrol>()).GetComponent<tk2dTextMesh>().text);
 		Assert.Equal(1f, ui.btn_siguiente.color.a);
 		Assert.True(ui.extra_premio_obj.activeSelf);
 		Assert.Equal(264, ui.extra_coins);

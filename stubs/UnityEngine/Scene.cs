@@ -1,5 +1,6 @@
 // Engine stand-in: the scene's part. Builds objects from prefab views or component names, fills their
-// serialized references with blank objects, and runs the host's steps (taps, typed values, keys, time).
+// serialized references with blank objects (a string with "", a material with a blank one), and runs the
+// host's steps (taps, typed values, keys, time).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -86,6 +87,14 @@ namespace UnityEngine
 						Object asset = Resources.Load("Prefabs/" + comps[0].Substring(1));
 						if (ft != typeof(GameObject) && asset is GameObject ag) asset = ag.GetComponent(ft);
 						if (Object.Dead(v as Object)) f.SetValue(c, asset);
+					}
+					else if (ft == typeof(string))
+					{
+						if (v == null) f.SetValue(c, "");
+					}
+					else if (ft == typeof(Material))
+					{
+						if (Object.Dead(v as Object)) f.SetValue(c, new Material());
 					}
 					else if (Fillable(ft))
 					{
