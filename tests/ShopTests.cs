@@ -452,4 +452,41 @@ public class ShopTests
 		LoadMission.last_number_mission_played = 3;
 		Assert.False(o.CheckCondition());
 	}
+
+	// ---- issue 16: the one-time offer popup ----
+
+	[Fact]
+	public void Offer_popup_shows_the_offer_buys_it_or_opens_the_store_and_turns_down()
+	{
+		Fresh();
+		SaveLoadData.saveInt("money", 500);
+		MenuControl menu = Menu();
+		Func<GameObject> popup = () => GameObject.Find("ui_ontimeoffer(Clone)");
+		foreach (string s in new[] { "SNIPER OFFER", "SNIPER", "-50%", "2000 " + T("COINS") }) Assert.Contains(s, Texts());
+		Assert.True(DeadHunter.is_ui_window_opened);
+		Engine.Step("accept_offer", popup());
+		Assert.Contains(T("NO ENOUGH MONEY"), Texts());
+		Assert.DoesNotContain(T("100 GOLD"), Texts());
+		Assert.True(DeadHunter.openIAPforOffer);
+		Assert.False(PlayerPrefs.HasKey("offer2"));
+		Engine.Step("DHStorekit.close_store", null);
+		Assert.Contains("SNIPER OFFER", Texts());
+
+		menu.moneycontroller.sumacoins(2000);
+		Engine.Run(1f);
+		Engine.Step("accept_offer", popup());
+		Assert.Equal(new[] { 500, 1, 1, 1, 4 }, new[] { "money", "weapon_4_unlocked", "status_weapon_4_power", "offer2", "id_arma_primaria" }.Select(k => SaveLoadData.loadInt(k)));
+		Assert.Contains("500", Texts());
+		Assert.Equal("SNIPER", menu.ui_weapon_name.text);
+		Assert.True(popup() == null && !DeadHunter.is_ui_window_opened);
+
+		Menu();
+		Assert.Contains("CROSSBOW OFFER", Texts());
+		Engine.Step("cancel_offer", popup());
+		Assert.Equal(1, PlayerPrefs.GetInt("offer1"));
+		Assert.Equal(0, SaveLoadData.loadInt("weapon_3_unlocked"));
+		Assert.Null(popup());
+		Menu();
+		Assert.Null(popup());
+	}
 }
