@@ -34,7 +34,6 @@ public class MenuTests
 		Assert.Equal(3, DeadHunter.actualday);
 		Assert.Equal(0, PlayerPrefs.GetInt("gifm16"));
 		Assert.Contains(WeaponsManager.arma_name[0], Engine.ScreenTexts().Select(t => t.Value));
-		menu.GetComponent<MenuControl>().ui_options.SetActive(false);
 		Engine.Step("open_options", menu);
 		Assert.True(DeadHunter.is_ui_window_opened && menu.GetComponent<MenuControl>().ui_options.activeSelf);
 		Engine.Step("open_options", menu);
@@ -529,7 +528,6 @@ public class MenuTests
 		MenuControl menu = Make<MenuControl>("MenuControl");
 		AudioSource music = Make<AudioSource>("MusicVolume+AudioSource");
 		Engine.Run(1f);
-		menu.ui_options.SetActive(false);
 		Engine.Step("open_options", menu.gameObject);
 		Assert.Equal(3, OptionsShowing("ON"));
 		Engine.Step("toggle_music", menu.ui_options);
@@ -547,6 +545,7 @@ public class MenuTests
 		DeadHunter.allow_temp_notifications = true;
 		Engine.Step("*OnApplicationPause:true", menu.gameObject);
 		Assert.DoesNotContain(Engine.Log, l => l.StartsWith("NOTIFICATION DAILY"));
+		Engine.Step("open_options", menu.gameObject);
 		Engine.Step("toggle_music", menu.ui_options);
 		Assert.Equal(0.15f, PlayerPrefs.GetFloat("music"));
 		Assert.False(music.mute);

@@ -30,7 +30,7 @@ namespace UnityEngine
 		}
 
 		// A view: first line the root's components ('+'-joined, '-' for none); then "field: Comp+Comp" lines
-		// ("field: @view" puts the prefab asset of another view in the field).
+		// ("field: @view" puts the prefab asset of another view in the field; "field: !Comp" starts that object hidden).
 		internal static GameObject BuildView(string text, string name, bool asAsset)
 		{
 			var lines = text.Split('\n').Select(l => l.Trim()).Where(l => l.Length > 0 && !l.StartsWith("#")).ToList();
@@ -98,7 +98,10 @@ namespace UnityEngine
 					}
 					else if (Fillable(ft))
 					{
-						if (Object.Dead(v as Object)) f.SetValue(c, Blank(c, f.Name, ft, comps, depth));
+						if (!Object.Dead(v as Object)) continue;
+						object made = Blank(c, f.Name, ft, comps.Select(x => x.TrimStart('!')).ToArray(), depth);
+						if (comps.Length > 0 && comps[0].StartsWith("!") && made is GameObject hidden) hidden.activeSelfFlag = false;
+						f.SetValue(c, made);
 					}
 					else if (ft.IsArray && Fillable(ft.GetElementType()))
 					{
