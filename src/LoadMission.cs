@@ -70,8 +70,7 @@ public class LoadMission {
 			unblock_next_map = int.Parse(m[14]);
 			unblock_next_type = int.Parse(m[15]);
 			localfilename = string.Empty;
-			Metricas.played_region = map; Metricas.played_type_mission = type; Metricas.played_mission_number = number;
-			Metricas.played_tiempo_inicial = Time.time; Metricas.played_monedas_ganadas = 0;
+			Metricas.start_mission(map, type, number);
 			return;
 		}
 		Debug.LogWarning("mission not found: " + map + type + number);

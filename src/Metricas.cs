@@ -18,6 +18,13 @@ public class Metricas {
 	public static float played_tiempo_final;
 	public static float played_tiempousado;
 
+	// A mission starts: its id, its start time, and no coins won yet.
+	public static void start_mission(int region, int type, int number)
+	{
+		played_region = region; played_type_mission = type; played_mission_number = number;
+		played_tiempo_inicial = Time.time; played_monedas_ganadas = 0;
+	}
+
 	static string path(string file)
 	{
 		return Application.persistentDataPath + "/" + file;

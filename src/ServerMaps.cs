@@ -105,7 +105,6 @@ public class ServerMaps {
 		LoadMission.mission_description = m.description;
 		LoadMission.mission_zombies_objetive = m.zombies;
 		LoadMission.localfilename = code;
-		Metricas.played_region = m.region; Metricas.played_type_mission = type; Metricas.played_mission_number = 0;
-		Metricas.played_tiempo_inicial = Time.time; Metricas.played_monedas_ganadas = 0;
+		Metricas.start_mission(m.region, type, 0);
 	}
 }
