@@ -136,7 +136,9 @@ public class NewsUI : MonoBehaviour {
 				currentPanelPos = panels[0].transform.position;
 			}
 			loadNews();
-			selectCurrent();
+			if(activePanels > 0) {
+				selectCurrent();
+			}
 		}
 		else
 		{
@@ -328,19 +330,21 @@ public class NewsUI : MonoBehaviour {
 			indicators[i].gameObject.SetActive(false);
 		}
 		
-		// With no active panel the timer stops and the empty panel is brought into view in place
-		// of the news.
+		// With no active panel the timer stops and the empty panel is shown in place of the news,
+		// brought into view when the panels' parent is moved (no scroll area).
 		if(activePanels == 0)
 		{
 			StopAllCoroutines();
 			if(NoNewsPanel && NoNewsPanel.activeSelf == false)
 			{
 				NoNewsPanel.SetActive(true);
-				Vector3 originalContentLocalPos = NoNewsPanel.transform.localPosition;
-				Vector3 finalContentLocalPos = contentTransform.InverseTransformPoint(currentPanelPos);
-				Vector3 localMovementAmount = finalContentLocalPos - originalContentLocalPos;
-				Vector3 movementAmount = contentTransform.TransformPoint(localMovementAmount);
-				updateContentPosition(movementAmount);
+				if(!scrollArea) {
+					Vector3 originalContentLocalPos = NoNewsPanel.transform.localPosition;
+					Vector3 finalContentLocalPos = contentTransform.InverseTransformPoint(currentPanelPos);
+					Vector3 localMovementAmount = finalContentLocalPos - originalContentLocalPos;
+					Vector3 movementAmount = contentTransform.TransformPoint(localMovementAmount);
+					updateContentPosition(movementAmount);
+				}
 			}
 		}
 		else 
@@ -379,11 +383,7 @@ public class NewsUI : MonoBehaviour {
 					unselectCurrent();
 				}
 				currentNewsIdx = firstActive;
-				Vector3 originalContentLocalPos = panels[currentNewsIdx].transform.localPosition;
-				Vector3 finalContentLocalPos = contentTransform.InverseTransformPoint(currentPanelPos);
-				Vector3 localMovementAmount = finalContentLocalPos - originalContentLocalPos;
-				Vector3 movementAmount = contentTransform.TransformPoint(localMovementAmount);
-				updateContentPosition(movementAmount);
+				updateContentPosition(calculateFinalPos(currentNewsIdx));
 				selectCurrent();
 				StartCoroutine(showNewsForTime(newsTimeSeconds));
 			}

@@ -426,7 +426,7 @@ public class MenuTests
 	[Fact]
 	public void Claimed_one_time_news_hide_from_the_next_session()
 	{
-		TestData.Fresh();
+		string dir = TestData.Fresh();
 		PlayerPrefs.SetInt("sesiones", 4);
 		NewsUI ui = Carousel();
 		Engine.Run(0.1f);
@@ -449,6 +449,22 @@ public class MenuTests
 		Engine.Run(0.1f);
 		Assert.False(Shows("WELCOME, HUNTER"));
 		Assert.True(Shows("GOLD FOR YOU") && Shows("EXTREME MODE"));
+
+		// A hidden first panel: the carousel starts at the first shown one; no news: the empty panel.
+		string file = Path.Combine(dir, "news/en/news_local.json");
+		File.WriteAllText(file, "{\"newsblock\":[{\"id\":\"news_welcome\",\"title\":\"A\",\"text\":\"\",\"imgurl\":\"\"},{\"id\":\"n2\",\"title\":\"B\",\"text\":\"\",\"imgurl\":\"\"}]}");
+		Application.LoadLevel("main");
+		Engine.Run(0.1f);
+		ui = Carousel();
+		Engine.Run(0.1f);
+		Assert.True(Shows("B") && !Shows("A"));
+		Assert.Equal(Color.white, IndicatorColor(ui, 0));
+		File.WriteAllText(file, "{\"newsblock\":[]}");
+		Application.LoadLevel("main");
+		Engine.Run(0.1f);
+		ui = Carousel();
+		Engine.Run(0.1f);
+		Assert.True(ui.transform.Find("NoNewsPanel").gameObject.activeSelf);
 	}
 
 	static void NewsServer(string root, string json)
