@@ -196,7 +196,7 @@ public class InGameOffersUI : NewsPanelUI {
 			StopCoroutine ("hide");
 
 			// Skips showing the offer while the no-ads card is up, leaving the flip to restore it.
-			if(Manager.CurrentOffer && NoAdsOffer && !NoAdsOffer.activeSelf)
+			if(Manager.CurrentOffer && (!NoAdsOffer || !NoAdsOffer.activeSelf))
 			{
 				OfferUIPanel offPanel = Manager.CurrentOffer.GetComponent<OfferUIPanel>();
 				if(offPanel)

@@ -305,6 +305,11 @@ public class ShopTests
 		Assert.Same(news.transform, news.Manager.CurrentOffer.transform.parent);
 		Assert.Equal(T("WEAPONS PACK"), news.Manager.CurrentOffer.GetComponent<DHStoreKit_Item>().title_text.text);
 		Assert.True(news.gameObject.activeSelf);
+		news.NoAdsOffer = null;
+		news.OnHide();
+		Engine.Run(0.1f);
+		news.OnShow();
+		Assert.True(news.Manager.CurrentOffer.activeSelf);
 		SaveLoadData.saveInt("region_unlocked_1", 0);
 		InGameOffersUI none = Make<InGameOffersUI>("InGameOffersUI");
 		Engine.Run(0.5f);
