@@ -191,36 +191,39 @@ public class ui_resultado_beZombie : MonoBehaviour {
 		}
 		
 		
-		// Order sets priority: death beats time out, which beats completion; if none holds the
-		// title keeps its scene text.
-		if(myzombieControl.life<= 0 )
+		if(myzombieControl)
 		{
-			title_text.text = LoadLanguage.gettext("YOU DIED");
-		}
-		else
-		if(myzombieControl.TimerCounterDown<=0 )
-		{
-			title_text.text = LoadLanguage.gettext("TIME OUT");
-		}
-		else
-		if(myzombieControl.humanos_maximo <= myzombieControl.humanos_mordidos )
-		{
-			title_text.text = LoadLanguage.gettext("COMPLETED");
-		}
+			// Order sets priority: death beats time out, which beats completion; if none holds the
+			// title keeps its scene text.
+			if(myzombieControl.life<= 0 )
+			{
+				title_text.text = LoadLanguage.gettext("YOU DIED");
+			}
+			else
+			if(myzombieControl.TimerCounterDown<=0 )
+			{
+				title_text.text = LoadLanguage.gettext("TIME OUT");
+			}
+			else
+			if(myzombieControl.humanos_maximo <= myzombieControl.humanos_mordidos )
+			{
+				title_text.text = LoadLanguage.gettext("COMPLETED");
+			}
 		
-		title_text.Commit();
+			title_text.Commit();
 		
-		humans_text.text = myzombieControl.humanos_mordidos +" x 50";
-		humans_text.Commit();
+			humans_text.text = myzombieControl.humanos_mordidos +" x 50";
+			humans_text.Commit();
 		
-		// Each bitten human pays 50; reaching the maximum adds 100, e.g. 6 of 6 gives 6*50+100 =
-		// 400.
-		dinerototal = (myzombieControl.humanos_mordidos * 50 );
+			// Each bitten human pays 50; reaching the maximum adds 100, e.g. 6 of 6 gives 6*50+100 =
+			// 400.
+			dinerototal = (myzombieControl.humanos_mordidos * 50 );
 		
-		if(myzombieControl.humanos_mordidos>=myzombieControl.humanos_maximo)
-		{
-			dinerototal = dinerototal + 100 ;
-			perfect_obj.SetActive(true);
+			if(myzombieControl.humanos_mordidos>=myzombieControl.humanos_maximo)
+			{
+				dinerototal = dinerototal + 100 ;
+				perfect_obj.SetActive(true);
+			}
 		}
 		
 		if(DeadHunter.sendGA)

@@ -189,6 +189,12 @@ public class InGameTests
 		Engine.Step("salir", ui.gameObject);
 		Assert.Equal("main", Application.loadedLevelName);
 		Assert.False(DeadHunter.MODE_MULTIPLAYER);
+
+		// Without the zombie control the screen still shows its total, and pays nothing.
+		ui = Make<ui_resultado_beZombie>("ui_resultado_beZombie");
+		Engine.Run(1.5f);
+		Assert.Equal("0", ui.total_text.text);
+		Assert.Equal(600, SaveLoadData.loadInt("money", 0));
 	}
 
 	[Fact]
