@@ -77,9 +77,6 @@ public class AndroidTouchButtons : MonoBehaviour {
 		if (Application.platform == RuntimePlatform.Android && Input.GetKey(KeyCode.Escape)) 
 		{
 
-			// Cleared on every press, so pressing back while the alert is up can open another one.
-			question_kill = false;
-
 			#region cancel_execute
 			cancel_execute();
 			// Only the first frame of a hold acts; later frames return here until Pause resets the
@@ -419,12 +416,12 @@ public class AndroidTouchButtons : MonoBehaviour {
 
 	void alertButtonClickedEvent( string positiveButton ) {
 		Debug.Log( "alertButtonClickedEvent: " + positiveButton );
+		question_kill = false;
 
 		// The button label is compared with the localized "YES", so both must come from the same
 		// LoadLanguage table.
 		if(positiveButton == LoadLanguage.gettext("YES")){
 
-			question_kill = false;
 			Application.Quit();
 		
 		}
