@@ -135,6 +135,7 @@ public class CheckUpgradeWeapons : MonoBehaviour {
 		SaveLoadData.deleteKey("future_weapon_"+idweapon+"_"+mejora+"_futurestatus",false);
 		weapon_id_sms = idweapon;
 		uibtn.SetActive(true);
+		ui_open = true;
 		icon_power.SetActive(false);
 		icon_estabilidad.SetActive(false);
 		icon_capacidad.SetActive(false);
