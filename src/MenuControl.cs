@@ -288,8 +288,8 @@ public class MenuControl : MonoBehaviour
 		
 		offers.DoOffersLogic();
 		
-		// The review prompt is considered only when a reward or an offer was not shown this visit.
-		bool toDelay = !rewards.RewardShown || !offers.OfferShown;
+		// The review prompt is considered only when neither a reward nor an offer was shown this visit.
+		bool toDelay = !rewards.RewardShown && !offers.OfferShown;
 		
 		if (PlayerPrefs.HasKey ("nRev")) {
 			if (toDelay && !PlayerPrefs.HasKey("ispressReview") && PlayerPrefs.HasKey ("nRev")) {
