@@ -89,6 +89,7 @@ public class eventoBeZombieUI : MonoBehaviour {
         if (diftime >= fourHourSec && !onPointB)
         {
             master.SetActive(true);
+            masterRem.SetActive(false);
             iTween.MoveTo(master, iTween.Hash("position", pointB.position, "time", 1, "delay", .1f, "easetype", iTween.EaseType.easeOutElastic));
             onPointB = true;
 
