@@ -59,7 +59,7 @@ public class notes : MonoBehaviour {
 		
 		if(DeadHunter.show_note_unlocked!=0 && indice_actual==DeadHunter.show_note_unlocked-1)
 		{
-			new_unlocked.SetActive(false);
+			new_unlocked.SetActive(true);
 		}
 		else
 		{
