@@ -111,11 +111,11 @@ public class ui_resultado : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Starts the Fyber SDK at most once per screen. The token is set to empty when Start returns
-	/// null or empty.
+	/// Starts the Fyber SDK at most once per screen, when its plugin is there. The token is set to
+	/// empty when Start returns null or empty.
 	/// </summary>
 	private void startFYBERSDK() {
-				if(istartfyber) 
+				if(istartfyber || sponsorPayPlugin == null) 
 						return;
 				string result = sponsorPayPlugin.Start(DeadHunter.fyber_appId, SystemInfo.deviceUniqueIdentifier,
 				                                       DeadHunter.fyber_secret);
