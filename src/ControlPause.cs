@@ -121,6 +121,7 @@ public class ControlPause : MonoBehaviour {
 		}
 		DeadHunter.status_game = oldstatus;
         DeadHunter.is_ui_window_opened = false;
+        DeadHunter.press_android_button = false;
         Destroy(gameObject); 
 	}
 	
