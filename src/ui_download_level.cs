@@ -479,9 +479,9 @@ public class ui_download_level : MonoBehaviour
 		Debug.Log ("Downloading Top Levels: " + urlString);
 		
 		
-		// This shares the field w with DownloadLevel, so the download timeout could dispose this
-		// request when both run at once.
-		w = new WWW(urlString);
+		// Its own request, apart from the field w that DownloadLevel and its timeout use, since both
+		// can run at once.
+		WWW w = new WWW(urlString);
 		yield return w;
 		
 		if (null != w.error) 

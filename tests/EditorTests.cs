@@ -244,6 +244,17 @@ public class EditorTests
 		Assert.True(DeadHunter.MODE_TEST_LOCALMISSION);
 		Assert.Equal(4, LoadMission.mission_zombies_objetive);
 		Assert.Equal(1, PlayerPrefs.GetInt("mapdescargados"));
+
+		dir = TestData.Fresh(); Engine.ServerRedirect = srv.BaseUrl;
+		DeadHunter.URLLevel = "abcd"; DeadHunter.downloadFromURL = true;
+		List();
+		Engine.Build("HeartsControl");
+		Engine.Frame();
+		Engine.Find<HeartsControl>().update_hearts(3);
+		Engine.Build("ui_download_level");
+		Engine.Run(1f);
+		Assert.Equal("name=Shared", File.ReadAllLines(Level(dir, "abcd"))[0]);
+		Assert.Equal("room", Application.loadedLevelName);
 	}
 
 	[Fact]
