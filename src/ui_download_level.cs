@@ -305,6 +305,7 @@ public class ui_download_level : MonoBehaviour
 			Debug.Log("El archivo que quiere descargar ya existe en local");
 			ui_downloading_text.text = LoadLanguage.gettext("ARCHIVO YA DESCARGADO ANTERIORMENTE");
 			ui_downloading_text.Commit();
+			isdownloading = false;
 			
 			play_downloadedlevel();
 			

@@ -292,6 +292,19 @@ public class EditorTests
 		Download("lock");
 		Assert.Equal("name=Level lock", File.ReadAllLines(Level(dir, "lock"))[0]);
 		Assert.Equal("room", Application.loadedLevelName);
+
+		dir = TestData.Fresh(); Engine.ServerRedirect = srv.BaseUrl;
+		Put(dir, "lock", "zzzzz", 1, 0, "");
+		List();
+		Engine.Build("HeartsControl");
+		go = Engine.Build("ui_download_level");
+		Engine.Frame();
+		Engine.Find<HeartsControl>().update_hearts(0);
+		Engine.Step("textinput.Text=lock", go);
+		Engine.Step("update_codename", go);
+		Engine.Step("press_download", go);
+		Assert.True(Engine.Find<HeartsControl>().btn_more_energy.activeSelf);
+		Assert.Null(Engine.Find<ui_download_level>());
 	}
 
 	[Fact]
