@@ -27,7 +27,7 @@ public class ui_download_level : MonoBehaviour
 
 	public tk2dTextMesh inputtextmesh;
 
-	List<string> toprandomcodes;
+	List<string> toprandomcodes = new List<string> ();
 	ServerMapsRequest myservermaps;
 
 	bool reload_mainscene = false;

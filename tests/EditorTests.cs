@@ -271,6 +271,8 @@ public class EditorTests
 
 		GameObject go = Download("zzzz");
 		Assert.Equal(LoadLanguage.gettext("EL CODIGO NO EXISTE"), go.GetComponent<ui_download_level>().ui_downloading_text.text);
+		Engine.Step("getRandomCode", go);
+		Assert.True(go.GetComponent<ui_download_level>().btn_download.activeSelf);
 
 		TestData.Fresh(); Engine.ServerRedirect = srv.BaseUrl;
 		go = Download("../x");
