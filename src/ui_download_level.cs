@@ -235,6 +235,7 @@ public class ui_download_level : MonoBehaviour
 
 	void  CodigoNoExiste()
 	{
+		CancelInvoke ("TimeOutDownload");
 		isdownloading = false;
 		ui_downloading_text.text = LoadLanguage.gettext("EL CODIGO NO EXISTE");
 		ui_downloading_text.Commit ();

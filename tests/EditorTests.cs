@@ -273,6 +273,12 @@ public class EditorTests
 		Assert.Equal(LoadLanguage.gettext("EL CODIGO NO EXISTE"), go.GetComponent<ui_download_level>().ui_downloading_text.text);
 		Engine.Step("getRandomCode", go);
 		Assert.True(go.GetComponent<ui_download_level>().btn_download.activeSelf);
+		go.GetComponent<ui_download_level>().Invoke("press_download", 10f);
+		Engine.Step("press_download", go);
+		Engine.Step("textinput.Text=lock", go);
+		Engine.Step("update_codename", go);
+		Engine.Run(8f);
+		Assert.StartsWith(LoadLanguage.gettext("UNLOCK REGION") + " 3", go.GetComponent<ui_download_level>().ui_downloading_text.text);
 
 		TestData.Fresh(); Engine.ServerRedirect = srv.BaseUrl;
 		go = Download("../x");
