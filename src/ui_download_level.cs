@@ -571,6 +571,7 @@ public class ui_download_level : MonoBehaviour
 
 		StreamReader reader = new StreamReader (localpath);
 		byte[] data = System.Text.Encoding.UTF8.GetBytes (reader.ReadToEnd ());
+		reader.Close ();
 		bool dobyte = false;
 
 

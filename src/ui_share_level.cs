@@ -246,6 +246,7 @@ public class ui_share_level : MonoBehaviour {
 		// panel stays in its uploading state.
 		StreamReader theReader = new StreamReader(FilePathName);
 		byte[] bytes = Encoding.UTF8.GetBytes( theReader.ReadToEnd() );
+		theReader.Close();
 		
 		bool existfile = false;
 		
