@@ -79,7 +79,7 @@ public class ui_share_level : MonoBehaviour {
 		if(myservermaprequest)
 		{
 			string mylevelname = myservermaprequest.local_mapainfo_selected.path;
-			StartCoroutine(UploadLevel(mylevelname));
+			StartCoroutine("UploadLevel", mylevelname);
 		}
 	}
 	
@@ -206,8 +206,8 @@ public class ui_share_level : MonoBehaviour {
 			Debug.Log("Cancelación por Timeout de la subida!");
 			isuploading = false;
 
-			// StopCoroutine by name does not stop this coroutine, which was started from an
-			// IEnumerator; disposing w ends its pending request instead.
+			// The upload was started by name, so StopCoroutine ends it before it reads the disposed
+			// request.
 			StopCoroutine("UploadLevel");
 			
 			if(w!=null)
