@@ -96,7 +96,7 @@ public class ui_download_level : MonoBehaviour
 		ui_downloading_text.text = LoadLanguage.gettext("DOWNLOADING") + "...";
 		ui_downloading_text.Commit ();
 	
-		StartCoroutine (DownloadLevel(codename));
+		StartCoroutine ("DownloadLevel", codename);
 
     }
 
@@ -265,8 +265,10 @@ public class ui_download_level : MonoBehaviour
 
 	void TimeOutDownload()
 	{
-		// After ten seconds an unfinished request is disposed and reported as no connection.
+		// After ten seconds an unfinished download is stopped, its request disposed and reported as
+		// no connection.
 		if (isdownloading) {
+			StopCoroutine ("DownloadLevel");
 
 			if(w!=null)
 			{
