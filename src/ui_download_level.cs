@@ -27,7 +27,7 @@ public class ui_download_level : MonoBehaviour
 
 	public tk2dTextMesh inputtextmesh;
 
-	List<string> toprandomcodes;
+	List<string> toprandomcodes = new List<string> ();
 	ServerMapsRequest myservermaps;
 
 	bool reload_mainscene = false;
@@ -96,7 +96,7 @@ public class ui_download_level : MonoBehaviour
 		ui_downloading_text.text = LoadLanguage.gettext("DOWNLOADING") + "...";
 		ui_downloading_text.Commit ();
 	
-		StartCoroutine (DownloadLevel(codename));
+		StartCoroutine ("DownloadLevel", codename);
 
     }
 
@@ -235,6 +235,7 @@ public class ui_download_level : MonoBehaviour
 
 	void  CodigoNoExiste()
 	{
+		CancelInvoke ("TimeOutDownload");
 		isdownloading = false;
 		ui_downloading_text.text = LoadLanguage.gettext("EL CODIGO NO EXISTE");
 		ui_downloading_text.Commit ();
@@ -264,8 +265,10 @@ public class ui_download_level : MonoBehaviour
 
 	void TimeOutDownload()
 	{
-		// After ten seconds an unfinished request is disposed and reported as no connection.
+		// After ten seconds an unfinished download is stopped, its request disposed and reported as
+		// no connection.
 		if (isdownloading) {
+			StopCoroutine ("DownloadLevel");
 
 			if(w!=null)
 			{
@@ -305,6 +308,7 @@ public class ui_download_level : MonoBehaviour
 			Debug.Log("El archivo que quiere descargar ya existe en local");
 			ui_downloading_text.text = LoadLanguage.gettext("ARCHIVO YA DESCARGADO ANTERIORMENTE");
 			ui_downloading_text.Commit();
+			isdownloading = false;
 			
 			play_downloadedlevel();
 			
@@ -479,9 +483,9 @@ public class ui_download_level : MonoBehaviour
 		Debug.Log ("Downloading Top Levels: " + urlString);
 		
 		
-		// This shares the field w with DownloadLevel, so the download timeout could dispose this
-		// request when both run at once.
-		w = new WWW(urlString);
+		// Its own request, apart from the field w that DownloadLevel and its timeout use, since both
+		// can run at once.
+		WWW w = new WWW(urlString);
 		yield return w;
 		
 		if (null != w.error) 
@@ -569,6 +573,7 @@ public class ui_download_level : MonoBehaviour
 
 		StreamReader reader = new StreamReader (localpath);
 		byte[] data = System.Text.Encoding.UTF8.GetBytes (reader.ReadToEnd ());
+		reader.Close ();
 		bool dobyte = false;
 
 

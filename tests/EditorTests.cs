@@ -244,6 +244,17 @@ public class EditorTests
 		Assert.True(DeadHunter.MODE_TEST_LOCALMISSION);
 		Assert.Equal(4, LoadMission.mission_zombies_objetive);
 		Assert.Equal(1, PlayerPrefs.GetInt("mapdescargados"));
+
+		dir = TestData.Fresh(); Engine.ServerRedirect = srv.BaseUrl;
+		DeadHunter.URLLevel = "abcd"; DeadHunter.downloadFromURL = true;
+		List();
+		Engine.Build("HeartsControl");
+		Engine.Frame();
+		Engine.Find<HeartsControl>().update_hearts(3);
+		Engine.Build("ui_download_level");
+		Engine.Run(1f);
+		Assert.Equal("name=Shared", File.ReadAllLines(Level(dir, "abcd"))[0]);
+		Assert.Equal("room", Application.loadedLevelName);
 	}
 
 	[Fact]
@@ -260,6 +271,14 @@ public class EditorTests
 
 		GameObject go = Download("zzzz");
 		Assert.Equal(LoadLanguage.gettext("EL CODIGO NO EXISTE"), go.GetComponent<ui_download_level>().ui_downloading_text.text);
+		Engine.Step("getRandomCode", go);
+		Assert.True(go.GetComponent<ui_download_level>().btn_download.activeSelf);
+		go.GetComponent<ui_download_level>().Invoke("press_download", 10f);
+		Engine.Step("press_download", go);
+		Engine.Step("textinput.Text=lock", go);
+		Engine.Step("update_codename", go);
+		Engine.Run(8f);
+		Assert.StartsWith(LoadLanguage.gettext("UNLOCK REGION") + " 3", go.GetComponent<ui_download_level>().ui_downloading_text.text);
 
 		TestData.Fresh(); Engine.ServerRedirect = srv.BaseUrl;
 		go = Download("../x");
@@ -281,6 +300,19 @@ public class EditorTests
 		Download("lock");
 		Assert.Equal("name=Level lock", File.ReadAllLines(Level(dir, "lock"))[0]);
 		Assert.Equal("room", Application.loadedLevelName);
+
+		dir = TestData.Fresh(); Engine.ServerRedirect = srv.BaseUrl;
+		Put(dir, "lock", "zzzzz", 1, 0, "");
+		List();
+		Engine.Build("HeartsControl");
+		go = Engine.Build("ui_download_level");
+		Engine.Frame();
+		Engine.Find<HeartsControl>().update_hearts(0);
+		Engine.Step("textinput.Text=lock", go);
+		Engine.Step("update_codename", go);
+		Engine.Step("press_download", go);
+		Assert.True(Engine.Find<HeartsControl>().btn_more_energy.activeSelf);
+		Assert.Null(Engine.Find<ui_download_level>());
 	}
 
 	[Fact]
