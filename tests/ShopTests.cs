@@ -9,8 +9,8 @@ using Xunit;
 
 public class ShopTests
 {
-	const string WeaponsUrl = "127.0.0.1/android/weapons/{0}/WeaponsBundle.unity3d";
-	const string OffersUrl = "127.0.0.1/android/{0}/OneTimeOffers.unity3d";
+	const string WeaponsUrl = "http://127.0.0.1/android/weapons/en/version.txt";
+	const string OffersUrl = "http://127.0.0.1/android/en/version.txt";
 
 	static void Fresh(int installedSecondsAgo = 0)
 	{
@@ -95,8 +95,8 @@ public class ShopTests
 	{
 		string root = TestData.NewDir();
 		string builtin = ((TextAsset)Resources.Load("Weapons")).text;
-		Serve(root, "android/weapons/{0}/version.txt", "2");
-		Bundle(root, "android/weapons/{0}/WeaponsBundle.unity3d", "Weapons.txt", builtin.Replace("HUNTING RIFLE", "BUNDLE RIFLE"));
+		Serve(root, "android/weapons/en/version.txt", "2");
+		Bundle(root, "android/weapons/en/WeaponsBundle.unity3d", "Weapons.txt", builtin.Replace("HUNTING RIFLE", "BUNDLE RIFLE"));
 		using StubServer srv = new StubServer(root);
 		Fresh();
 		Assert.Equal("HUNTING RIFLE", WeaponsManager.arma_name[0]);
@@ -107,9 +107,13 @@ public class ShopTests
 		WeaponsManager.Load_armas();
 		Assert.Equal("BUNDLE RIFLE", WeaponsManager.arma_name[0]);
 		Assert.Equal(28, WeaponsManager.numWeapons);
+		SaveLoadData.SaveLong("weapons_last_sync", DateTime.Now.AddDays(-2).Ticks);
+		Engine.Build("ServerWeaponsLoader");
+		Engine.Run(1f);
+		Assert.DoesNotContain("[ServerWeaponsLoader] New version from server. Sync next time", Engine.Log);
 
-		Serve(root, "android/weapons/{0}/version.txt", "3");
-		Bundle(root, "android/weapons/{0}/WeaponsBundle.unity3d", "Weapons.txt", "weaponID;0;name;BROKEN");
+		Serve(root, "android/weapons/en/version.txt", "3");
+		Bundle(root, "android/weapons/en/WeaponsBundle.unity3d", "Weapons.txt", "weaponID;0;name;BROKEN");
 		SaveLoadData.SaveLong("weapons_last_sync", DateTime.Now.AddDays(-2).Ticks);
 		Engine.Build("ServerWeaponsLoader");
 		Engine.Run(1f);
@@ -374,8 +378,8 @@ public class ShopTests
 	public void Offers_update_from_server_and_a_bad_list_rolls_back_and_unloads()
 	{
 		string root = TestData.NewDir();
-		Serve(root, "android/{0}/version.txt", "2");
-		Bundle(root, "android/{0}/OneTimeOffers.unity3d", "OneTimeOffers.txt", Offer(42, 3, ";PRIORITY;9"));
+		Serve(root, "android/en/version.txt", "2");
+		Bundle(root, "android/en/OneTimeOffers.unity3d", "OneTimeOffers.txt", Offer(42, 3, ";PRIORITY;9"));
 		using StubServer srv = new StubServer(root);
 		Fresh();
 		Engine.ServerRedirect = srv.BaseUrl;
@@ -386,9 +390,13 @@ public class ShopTests
 		OffersManager.Load_Offers();
 		Assert.Equal(1, OffersManager.NumOffers);
 		Assert.Equal(42, OffersManager.GetOffer(0).ID);
+		SaveLoadData.SaveLong("offers_last_sync", DateTime.Now.AddDays(-2).Ticks);
+		Engine.Build("ServerOffersLoader");
+		Engine.Run(1f);
+		Assert.Single(Engine.Log, l => l == "[ServerOffersLoader] New version from server. Sync next time");
 
-		Serve(root, "android/{0}/version.txt", "3");
-		Bundle(root, "android/{0}/OneTimeOffers.unity3d", "OneTimeOffers.txt", "offerID;broken");
+		Serve(root, "android/en/version.txt", "3");
+		Bundle(root, "android/en/OneTimeOffers.unity3d", "OneTimeOffers.txt", "offerID;broken");
 		SaveLoadData.SaveLong("offers_last_sync", DateTime.Now.AddDays(-2).Ticks);
 		Engine.Build("ServerOffersLoader");
 		Engine.Run(1f);
@@ -402,13 +410,13 @@ public class ShopTests
 	public void Offers_coroutine_downloads_when_no_bundle_exists_then_checks()
 	{
 		string root = TestData.NewDir();
-		Serve(root, "android/{0}/version.txt", "2");
-		Bundle(root, "android/{0}/OneTimeOffers.unity3d", "OneTimeOffers.txt", Offer(42, 3, ";PRIORITY;9"));
+		Serve(root, "android/en/version.txt", "2");
+		Bundle(root, "android/en/OneTimeOffers.unity3d", "OneTimeOffers.txt", Offer(42, 3, ";PRIORITY;9"));
 		using StubServer srv = new StubServer(root);
 		Fresh();
 		Engine.ServerRedirect = srv.BaseUrl;
 		SaveLoadData.saveInt("money", 500);
-		SaveLoadData.saveInt("127.0.0.1/android/{0}/version.txt", 2);
+		SaveLoadData.saveInt(OffersUrl, 2);
 		ServerOffersLoader loader = Make<ServerOffersLoader>("ServerOffersLoader");
 		Assert.False(loader.ExistsBundle());
 		Engine.Set("OffersManager.offersLoaded", "false", null);
