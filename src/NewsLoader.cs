@@ -86,8 +86,8 @@ public class NewsLoader : MonoBehaviour {
 		url = string.Format(url, langToCode());
 		WWW www = new WWW(url);
 		yield return www;
-		if (string.IsNullOrEmpty(www.error)) {
-			int version = int.Parse(www.text);
+		int version;
+		if (string.IsNullOrEmpty(www.error) && int.TryParse(www.text, out version)) {
 			if (version > GetCurrentLocalVersion()) {
 				url = useLocalServer ? NEWS_LOCAL_SERVER_URL : NEWS_REMOTE_SERVER_URL;
 				url = string.Format(url, langToCode());
@@ -141,12 +141,13 @@ public class NewsLoader : MonoBehaviour {
 		}
 
 		string assetsPath = string.Format("{0}/news/imgs/{1}", buildStoragePath(), langToCode());
+		NEWS_UPDATERESULT result = NEWS_UPDATERESULT.CORRECT;
 		JSONArray images = json["images"].AsArray;
 		foreach (JSONNode img in images.Childs) {
 			string assetsFile = string.Format("{0}/{1}", assetsPath, img["name"].Value);
 			if (!isInsideFolder(assetsPath, assetsFile)) {
 				Debug.Log("[NewsLoader] Invalid image name: " + img["name"].Value);
-				yield return NEWS_UPDATERESULT.UPDATED_WITH_ERRORS;
+				result = NEWS_UPDATERESULT.UPDATED_WITH_ERRORS;
 				continue;
 			}
 			WWW www = new WWW(img["url"]);
@@ -168,15 +169,15 @@ public class NewsLoader : MonoBehaviour {
 					failed = true;
 				}
 				if (failed) {
-					yield return NEWS_UPDATERESULT.UPDATED_WITH_ERRORS;
+					result = NEWS_UPDATERESULT.UPDATED_WITH_ERRORS;
 				}
 			} else {
 				Debug.Log("[NewsLoader] Not downloaded: " + assetsFile);
-				yield return NEWS_UPDATERESULT.UPDATED_WITH_ERRORS;
+				result = NEWS_UPDATERESULT.UPDATED_WITH_ERRORS;
 			}
 		}
 
-		yield return NEWS_UPDATERESULT.CORRECT;
+		yield return result;
 	}
 
 	private void updateVersionNumber(int version) {
@@ -227,12 +228,12 @@ public class NewsLoader : MonoBehaviour {
 			if (n["prizes"] != null) {
 				parsePrizes(n["prizes"], newsBlock);
 			}
-			if (n["imgurl"] != string.Empty) {
+			if (!string.IsNullOrEmpty(n["imgurl"])) {
 				Texture2D tex = new Texture2D(1, 1, TextureFormat.RGB24, false);
 				tex.LoadImage(File.ReadAllBytes(string.Format("{0}/news/imgs/{1}/{2}", buildStoragePath(), langToCode(), n["imgurl"].Value)));
 				newsBlock.Img = tex;
 			} else {
-				Texture2D img = Resources.Load<Texture2D>("news/imgs/not-available.png");
+				Texture2D img = Resources.Load<Texture2D>("news/imgs/not-available");
 				newsBlock.Img = img;
 			}
 			news.Add(newsBlock);

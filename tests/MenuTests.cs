@@ -459,7 +459,7 @@ public class MenuTests
 		File.Copy(Path.Combine(Resources.RootPath, "news/imgs/not-available.png"), Path.Combine(root, "news/en/imgs/big.png"));
 	}
 
-	const string Downloaded = "{\"newsblock\":[{\"id\":\"n9\",\"title\":\"NEW ZOMBIES\",\"text\":\"Region 5 is open\",\"imgurl\":\"big.png\"}],"
+	const string Downloaded = "{\"newsblock\":[{\"id\":\"n9\",\"title\":\"NEW ZOMBIES\",\"text\":\"Region 5 is open\",\"imgurl\":\"big.png\"},{\"id\":\"n10\",\"title\":\"NO PICTURE\",\"text\":\"t\"}],"
 		+ "\"images\":[{\"name\":\"big.png\",\"url\":\"http://news.example/news/en/imgs/big.png\"}]}";
 
 	static NewsLoader Update(string dir, string json)
@@ -483,7 +483,7 @@ public class MenuTests
 		Assert.Equal(2, new GameObject().AddComponent<NewsLoader>().GetCurrentLocalVersion());
 		Carousel();
 		Engine.Run(0.1f);
-		Assert.True(Shows("NEW ZOMBIES"));
+		Assert.True(Shows("NEW ZOMBIES") && Shows("NO PICTURE"));
 		Assert.NotNull(Engine.Find<NewsPanelUI>().GetComponentInChildren<tk2dSpriteFromTexture>().texture);
 	}
 
@@ -496,6 +496,7 @@ public class MenuTests
 		NewsLoader loader = Update(dir, Downloaded.Replace("\"name\":\"big.png\"", "\"name\":\"../../evil.png\""));
 		Assert.False(File.Exists(Path.Combine(dir, "news/evil.png")));
 		Assert.Contains("[NewsLoader] Invalid image name: ../../evil.png", Engine.Log);
+		Assert.Equal(1, loader.GetCurrentLocalVersion());
 
 		dir = TestData.Fresh();
 		using var srv2 = new StubServer(Path.Combine(dir, "srv"));
