@@ -124,7 +124,7 @@ public class GAdsLibManager : MonoBehaviour {
 	/// afterwards.
 	/// </summary>
 	private static GAdsLibManager GetInstance() {
-		if (_instance == null) {
+		if ((object)_instance == null) {
 			_instance = new GAdsLibManager();
 		}
 		return _instance;
