@@ -285,7 +285,7 @@ public class ParsingOfferException : Exception
 {
     private string p;
 
-    public ParsingOfferException(string p)
+    public ParsingOfferException(string p) : base(p)
     {
         this.p = p;
     }
