@@ -13,10 +13,10 @@ public class NewsLoader : MonoBehaviour {
 	public const long TICKS_PER_CHECK = 864000000000L; //1 day
 
 	private const string VERSION_REMOTE_SERVER_URL = "http://news.example/zhunter/news/{0}/version.txt";
-	private const string VERSION_LOCAL_SERVER_URL = "127.0.0.1/news/{0}/version.txt";
+	private const string VERSION_LOCAL_SERVER_URL = "http://127.0.0.1/news/{0}/version.txt";
 
 	private const string NEWS_REMOTE_SERVER_URL = "http://news.example/zhunter/news/{0}/news.json";
-	private const string NEWS_LOCAL_SERVER_URL = "127.0.0.1/news/{0}/news.json";
+	private const string NEWS_LOCAL_SERVER_URL = "http://127.0.0.1/news/{0}/news.json";
 
 	public enum NEWS_UPDATERESULT
 	{
