@@ -230,7 +230,7 @@ public class IntroControl : MonoBehaviour
 		
 		#region CHECK M16GIFT:
 		
-		DateTime datemax1 = DateTime.ParseExact("31/08/2017","dd/MM/yyyy",System.Globalization.CultureInfo.InvariantCulture);
+		DateTime datemax1 = DateTime.ParseExact("31/08/2017","dd/MM/yyyy",null);
 		int datamax1=(int)convert_seconds(datemax1);
 		
 		if(datenow > datamax1)
