@@ -21,9 +21,9 @@ public class ServerOffersLoader : MonoBehaviour
 	private const bool FIXED_URL = true;
 	public const long TICKS_PER_CHECK = 864000000000L; // == 1 day
 	private const string VERSION_REMOTE_SERVER_URL = "http://downloads.example/zhunter/AssetBundles/offers/android/version.txt";
-	private const string VERSION_LOCAL_SERVER_URL = "http://127.0.0.1/android/{0}/version.txt";
+	private static string VERSION_LOCAL_SERVER_URL { get { return string.Format("http://127.0.0.1/android/{0}/version.txt", getCountry()); } }
 	private const string BUNDLE_REMOTE_SERVER_URL = "http://downloads.example/zhunter/AssetBundles/offers/android/OneTimeOffers.unity3d";
-	private const string BUNDLE_LOCAL_SERVER_URL = "http://127.0.0.1/android/{0}/OneTimeOffers.unity3d";
+	private static string BUNDLE_LOCAL_SERVER_URL { get { return string.Format("http://127.0.0.1/android/{0}/OneTimeOffers.unity3d", getCountry()); } }
 	private static string bundle_name = string.Empty;
 	public static string BUNDLE_NAME
 	{
@@ -94,7 +94,7 @@ public class ServerOffersLoader : MonoBehaviour
 			ResetToBuiltIn ();
 		}
 		if (useLocalServer) {
-			bundle_name = string.Format(BUNDLE_LOCAL_SERVER_URL, getCountry());
+			bundle_name = BUNDLE_LOCAL_SERVER_URL;
 		} else {
 			bundle_name = BUNDLE_REMOTE_SERVER_URL;		
 		}
@@ -150,8 +150,8 @@ public class ServerOffersLoader : MonoBehaviour
 	//We are setting the version to built-in then unloading the asset bundle
 	public void ResetToBuiltIn()
 	{
-		string real_url = useLocalServer ? string.Format(VERSION_LOCAL_SERVER_URL, getCountry()) : VERSION_REMOTE_SERVER_URL;
-		AssetBundleLoaderManager.Unload(useLocalServer ? string.Format(BUNDLE_LOCAL_SERVER_URL, getCountry()) : BUNDLE_REMOTE_SERVER_URL, true);
+		string real_url = useLocalServer ? VERSION_LOCAL_SERVER_URL : VERSION_REMOTE_SERVER_URL;
+		AssetBundleLoaderManager.Unload(useLocalServer ? BUNDLE_LOCAL_SERVER_URL : BUNDLE_REMOTE_SERVER_URL, true);
 		SaveLoadData.saveInt(real_url, BUILT_IN_VERSION, !FIXED_URL);
 		SaveLoadData.SaveLong (VERSION_LASTCHECK, 0);
 	}
@@ -161,14 +161,14 @@ public class ServerOffersLoader : MonoBehaviour
 	public IEnumerator DownloadOffersFromServer()
 	{	
 		SaveLoadData.SaveLong (VERSION_LASTCHECK, System.DateTime.Now.Ticks);				
-		string real_url = useLocalServer ? string.Format(VERSION_LOCAL_SERVER_URL, getCountry()) : VERSION_REMOTE_SERVER_URL;
+		string real_url = useLocalServer ? VERSION_LOCAL_SERVER_URL : VERSION_REMOTE_SERVER_URL;
 		WWW www = new WWW(real_url);
 		yield return www;
 		int server_version;
 		if (string.IsNullOrEmpty(www.error) && int.TryParse(www.text, out server_version)) {
 			if (server_version > BUILT_IN_VERSION) {
 				Debug.Log("[ServerOffersLoader] Server version: " + server_version);
-				string bundle_url = useLocalServer ? string.Format(BUNDLE_LOCAL_SERVER_URL, getCountry()) : BUNDLE_REMOTE_SERVER_URL;
+				string bundle_url = useLocalServer ? BUNDLE_LOCAL_SERVER_URL : BUNDLE_REMOTE_SERVER_URL;
 				CoroutineWrapper cw = new CoroutineWrapper(this, AssetBundleLoaderManager.downloadAssetBundle (bundle_url, server_version));
 				yield return cw.coroutine;
 				var result = (CoroutineResult)cw.result;
@@ -185,7 +185,7 @@ public class ServerOffersLoader : MonoBehaviour
 	//After that it will start the synchronization
 	private IEnumerator updateOffersFromServer()
 	{			
-		string real_url = useLocalServer ? string.Format(VERSION_LOCAL_SERVER_URL, getCountry()) : VERSION_REMOTE_SERVER_URL;
+		string real_url = useLocalServer ? VERSION_LOCAL_SERVER_URL : VERSION_REMOTE_SERVER_URL;
 		int local_version = GetCurrentLocalVersion(real_url);
 		WWW www = new WWW(real_url);
 		yield return www;
@@ -193,7 +193,7 @@ public class ServerOffersLoader : MonoBehaviour
 		if (string.IsNullOrEmpty(www.error) && int.TryParse(www.text, out server_version)) {
 			if (server_version > local_version) {
 				Debug.Log("[ServerOffersLoader] Server version: " + server_version);
-				string bundle_url = useLocalServer ? string.Format(BUNDLE_LOCAL_SERVER_URL, getCountry()) : BUNDLE_REMOTE_SERVER_URL;
+				string bundle_url = useLocalServer ? BUNDLE_LOCAL_SERVER_URL : BUNDLE_REMOTE_SERVER_URL;
 				CoroutineWrapper cw = new CoroutineWrapper(this, AssetBundleLoaderManager.downloadAssetBundle (bundle_url, server_version));
 				yield return cw.coroutine;
 				var result = (CoroutineResult)cw.result;
@@ -209,7 +209,7 @@ public class ServerOffersLoader : MonoBehaviour
 	
 	public int GetCurrentLocalVersion()
 	{
-		string real_url = useLocalServer ? string.Format(VERSION_LOCAL_SERVER_URL, getCountry()) : VERSION_REMOTE_SERVER_URL;
+		string real_url = useLocalServer ? VERSION_LOCAL_SERVER_URL : VERSION_REMOTE_SERVER_URL;
 		int local_version = SaveLoadData.loadInt(real_url, BUILT_IN_VERSION);
 		return local_version;
 	}

@@ -12,10 +12,10 @@ public class ServerWeaponsLoader : MonoBehaviour
     public const long TICKS_PER_CHECK = 864000000000L;
 
     private const string VERSION_REMOTE_SERVER_URL = "http://content.example/zhunter/AssetBundles/weapons/android/version.txt";
-    private const string VERSION_LOCAL_SERVER_URL = "http://127.0.0.1/android/weapons/{0}/version.txt";
+    private static string VERSION_LOCAL_SERVER_URL { get { return string.Format("http://127.0.0.1/android/weapons/{0}/version.txt", getCountry()); } }
 
     private const string BUNDLE_REMOTE_SERVER_URL = "http://content.example/zhunter/AssetBundles/weapons/android/WeaponsBundle.unity3d";
-    private const string BUNDLE_LOCAL_SERVER_URL = "http://127.0.0.1/android/weapons/{0}/WeaponsBundle.unity3d";
+    private static string BUNDLE_LOCAL_SERVER_URL { get { return string.Format("http://127.0.0.1/android/weapons/{0}/WeaponsBundle.unity3d", getCountry()); } }
 
     private static string bundle_name = string.Empty;
 
@@ -139,7 +139,7 @@ public class ServerWeaponsLoader : MonoBehaviour
         
         if (useLocalServer)
         {
-            bundle_name = string.Format(BUNDLE_LOCAL_SERVER_URL, getCountry());
+            bundle_name = BUNDLE_LOCAL_SERVER_URL;
         }
         else
         {
@@ -210,8 +210,8 @@ public class ServerWeaponsLoader : MonoBehaviour
 
     public void ResetToBuiltIn()
     {
-        string url = useLocalServer ? string.Format(VERSION_LOCAL_SERVER_URL, getCountry()) : VERSION_REMOTE_SERVER_URL;
-        AssetBundleLoaderManager.Unload(useLocalServer ? string.Format(BUNDLE_LOCAL_SERVER_URL, getCountry()) : BUNDLE_REMOTE_SERVER_URL, true);
+        string url = useLocalServer ? VERSION_LOCAL_SERVER_URL : VERSION_REMOTE_SERVER_URL;
+        AssetBundleLoaderManager.Unload(useLocalServer ? BUNDLE_LOCAL_SERVER_URL : BUNDLE_REMOTE_SERVER_URL, true);
         SaveLoadData.saveInt(url, BUILT_IN_VERSION, false);
         SaveLoadData.SaveLong(VERSION_LASTCHECK, 0);
     }
@@ -221,7 +221,7 @@ public class ServerWeaponsLoader : MonoBehaviour
     {
         SaveLoadData.SaveLong(VERSION_LASTCHECK, DateTime.Now.Ticks);
 
-        string url = useLocalServer ? string.Format(VERSION_LOCAL_SERVER_URL, getCountry()) : VERSION_REMOTE_SERVER_URL;
+        string url = useLocalServer ? VERSION_LOCAL_SERVER_URL : VERSION_REMOTE_SERVER_URL;
 
 
         WWW www = new WWW(url);
@@ -234,7 +234,7 @@ public class ServerWeaponsLoader : MonoBehaviour
             {
                 Debug.Log("[ServerWeaponsLoader] Server version: " + serverVersion);
 
-                string bundleUrl = useLocalServer ? string.Format(BUNDLE_LOCAL_SERVER_URL, getCountry()) : BUNDLE_REMOTE_SERVER_URL;
+                string bundleUrl = useLocalServer ? BUNDLE_LOCAL_SERVER_URL : BUNDLE_REMOTE_SERVER_URL;
 
                 CoroutineWrapper downloadCoroutine = new CoroutineWrapper(this, AssetBundleLoaderManager.downloadAssetBundle(bundleUrl, serverVersion));
 
@@ -254,7 +254,7 @@ public class ServerWeaponsLoader : MonoBehaviour
 
     private IEnumerator updateWeaponsFromServer() // Para iniciar la descarga al principiode juego 
     {
-        string url = useLocalServer ? string.Format(VERSION_LOCAL_SERVER_URL, getCountry()) : VERSION_REMOTE_SERVER_URL;
+        string url = useLocalServer ? VERSION_LOCAL_SERVER_URL : VERSION_REMOTE_SERVER_URL;
         int localVersion = GetCurrentLocalVersion(url);
 
         WWW www = new WWW(url);
@@ -267,7 +267,7 @@ public class ServerWeaponsLoader : MonoBehaviour
             {
                 Debug.Log("[ServerWeaponsLoader] Server version: " + serverVersion);
 
-                string bundleUrl = useLocalServer ? string.Format(BUNDLE_LOCAL_SERVER_URL, getCountry()) : BUNDLE_REMOTE_SERVER_URL;
+                string bundleUrl = useLocalServer ? BUNDLE_LOCAL_SERVER_URL : BUNDLE_REMOTE_SERVER_URL;
 
                 CoroutineWrapper downloadCoroutine = new CoroutineWrapper(this, AssetBundleLoaderManager.downloadAssetBundle(bundleUrl, serverVersion));
 
@@ -287,7 +287,7 @@ public class ServerWeaponsLoader : MonoBehaviour
 
     public int GetCurrentLocalVersion()
     {
-        string url = useLocalServer ? string.Format(VERSION_LOCAL_SERVER_URL, getCountry()) : VERSION_REMOTE_SERVER_URL;
+        string url = useLocalServer ? VERSION_LOCAL_SERVER_URL : VERSION_REMOTE_SERVER_URL;
         int version = SaveLoadData.loadInt(url, BUILT_IN_VERSION);
         return version;
     }
